@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PriceTagsManager : zfMonoBehaviourSingleton<PriceTagsManager>
+{
+  public void Clear()
+  {
+    // The children are collected first because despawning reparents them, which would change the
+    // transform while it is being enumerated.
+    var list = new List<GameObject>();
+    foreach (Transform transform in this.transform)
+      list.Add(transform.gameObject);
+    foreach (var pooledObject in list)
+      TrashMan.despawn(pooledObject);
+  }
+}
