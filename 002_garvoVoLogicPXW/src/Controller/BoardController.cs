@@ -37,7 +37,7 @@ namespace garvoVo.Logic.PXW.Controller
 			Coordinate startCoordinate,
  	    	bool testonly,
  	    	IPXWMessageManager messageManager,
-			IPXWAchievementManager achievementManager)
+			IPXWAchievementManager achievementManager = null)
         {
             // The start cell itself must lie on the board even when the shape offsets would bring
             // every covered cell back onto it.
