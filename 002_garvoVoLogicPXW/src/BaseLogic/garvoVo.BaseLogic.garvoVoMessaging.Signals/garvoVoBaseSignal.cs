@@ -1,3 +1,5 @@
+using System;
+
 namespace garvoVo.BaseLogic.garvoVoMessaging.Signals
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace garvoVo.BaseLogic.garvoVoMessaging.Signals
     /// </summary>
     public class garvoVoBaseSignal<T>
     {
+        /// <summary>
+        /// The game the signal's command is for (the server needs it).
+        /// </summary>
+        public Guid GameId { get; set; }
     }
 }
