@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using Assets._GarvoVoLibs.Net.SignalRHubs;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The chat panel of an online game: the lines of the game's chat, and the marker on the chat
-/// button when a line arrives while the panel is closed. Sending belongs to the online part.
+/// button when a line arrives while the panel is closed, and sending a line to the server (the
+/// scene wires the input's submit to Send).
 /// </summary>
 public class GameChatManager : zfMonoBehaviourSingleton<GameChatManager>
 {
@@ -57,6 +59,20 @@ public class GameChatManager : zfMonoBehaviourSingleton<GameChatManager>
         this.LocalPlayerIndex = localPlayerIndex;
         this.LocalPlayerId = localPlayerId;
         this.SendControls.SetActive(canSend);
+    }
+
+    /// <summary>Sends a line of the local player to the game's chat; it shows once the server has it.</summary>
+    /// <param name="message">The text.</param>
+    public void Send(string message)
+    {
+        var line = new ChatMessage { GameId = this.GameId, Sender = this.LocalPlayerId, Message = message };
+        MessageManager.GameHub.SendChatMessage(line).Done(reply =>
+        {
+            if (reply.Accepted)
+            {
+                this.AddChat(message, this.LocalPlayerIndex, this.PlayerName);
+            }
+        });
     }
 
     /// <summary>Removes all lines.</summary>

@@ -1,14 +1,22 @@
 using System;
 using System.Collections.Generic;
+using Assets._GarvoVoLibs.Net.SignalRHubs;
 using Assets.Scripts.AIBehaveRuntime;
 using Assets.Scripts.GameScreen;
+using Assets.Scripts.Net;
+using garvoVo.BaseLogic.garvoVoMessaging.Signals;
+using garvoVo.BaseLogic.garvoVoMessaging.Signals.Games;
 using garvoVo.Logic.PXW.AI;
 using garvoVo.Logic.PXW.Controller;
+using garvoVo.Logic.PXW.Messages.Signals;
 using garvoVo.Logic.PXW.Model;
+using Newtonsoft.Json.Linq;
 
 /// <summary>
 /// The client's message manager. A request of a local game runs the rule in GameLogicController
-/// with this object as message manager. The rules' Display* and InteractionPlacePiece calls are
+/// with this object as message manager; in an online game it goes to the server first, and the
+/// rule runs here once the server has accepted it (a command of the other player, pushed by the
+/// server, runs here the same way). The rules' Display* and InteractionPlacePiece calls are
 /// queued and played one after another on MainGameScreenManager, each once the previous one's
 /// promise is resolved. When the screen has shown a turn or a placement of a player the AI plays,
 /// that player's AI acts.
@@ -23,6 +31,17 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
 
     /// <summary>The screen call being played; null when none is.</summary>
     private Promises.Promise playing;
+
+    /// <summary>True while a command pushed by the server runs: it is not sent back.</summary>
+    private bool applyingPush;
+
+    /// <summary>The proxy of the game server's hub.</summary>
+    public static garvoVoGamePXWHub GameHub { get; } = new garvoVoGamePXWHub();
+
+    static MessageManager()
+    {
+        GameHub.Pushed += (name, signal) => Instance.ApplyPush(name, signal);
+    }
 
     private static GameHolder<PXWGame, PXWPlayer, PXWStatistics> Holder
     {
@@ -121,7 +140,7 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
     {
         var gameId = Holder.CurrentGameGuid;
         var game = Holder.GetCurrentGameData();
-        if (game.IsLocal)
+        this.Command(gameId, GameHub.BuyPiece, new BuyPieceSignal(playerId, pieceId), () =>
         {
             MainGameScreenManager.Instance.ShowPrice(pieceId).Done(() =>
             {
@@ -131,11 +150,7 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
                     this.RunRule(() => GameLogicController.BuyPiece(game.Data, playerId, pieceId, this));
                 }
             });
-        }
-        else
-        {
-            this.NeedsServer();
-        }
+        });
     }
 
     /// <summary>
@@ -144,14 +159,8 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
     public void RequestAdvanceAndEarn(Guid playerId, IPXWAchievementManager achievementManager)
     {
         var game = Holder.GetCurrentGameData();
-        if (game.IsLocal)
-        {
-            this.RunRule(() => GameLogicController.AdvanceAndEarn(game.Data, playerId, this, achievementManager));
-        }
-        else
-        {
-            this.NeedsServer();
-        }
+        this.Command(game.Data.Id, GameHub.AdvanceAndEarn, new AdvanceAndEarnSignal(playerId),
+            () => this.RunRule(() => GameLogicController.AdvanceAndEarn(game.Data, playerId, this, achievementManager)));
     }
 
     /// <summary>
@@ -160,14 +169,8 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
     public void RequestPlacePiece(Guid playerId, int pieceId, int orientation, bool flipped, Coordinate startCoordinate, IPXWAchievementManager achievementManager)
     {
         var game = Holder.GetCurrentGameData();
-        if (game.IsLocal)
-        {
-            this.RunRule(() => GameLogicController.PlacePiece(game.Data, playerId, pieceId, orientation, flipped, startCoordinate, this, achievementManager));
-        }
-        else
-        {
-            this.NeedsServer();
-        }
+        this.Command(game.Data.Id, GameHub.PlacePiece, new PlacePieceSignal(playerId, pieceId, orientation, flipped, startCoordinate),
+            () => this.RunRule(() => GameLogicController.PlacePiece(game.Data, playerId, pieceId, orientation, flipped, startCoordinate, this, achievementManager)));
     }
 
     /// <summary>
@@ -176,14 +179,8 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
     public void RequestSurrenderAction(Guid playerId, Guid gameId)
     {
         var game = Holder.Games[gameId];
-        if (game.IsLocal)
-        {
-            this.RunRule(() => GameLogicController.Surrender(game.Data, playerId, this));
-        }
-        else
-        {
-            this.NeedsServer();
-        }
+        this.Command(gameId, GameHub.Surrender, new GuidSignal(playerId),
+            () => this.RunRule(() => GameLogicController.Surrender(game.Data, playerId, this)));
     }
 
     /// <summary>
@@ -217,9 +214,76 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
         }
     }
 
-    private void NeedsServer()
+    /// <summary>
+    /// Runs a command's local part at once in a local game (or for a command the server pushed);
+    /// in an online game sends the command to the server first and runs it once accepted, if the
+    /// game is still on screen.
+    /// </summary>
+    private void Command<TSignal>(Guid gameId, Func<TSignal, Promises.Promise<GameCommandReplySignal>> send, TSignal signal, Action local)
+        where TSignal : garvoVoBaseSignal<TSignal>
     {
-        _GarvoVoLibs.Db.Log("online commands need the server");
+        if (Holder.Games[gameId].IsLocal || this.applyingPush)
+        {
+            local();
+            return;
+        }
+
+        signal.GameId = gameId;
+        send(signal).Done(reply =>
+        {
+            if (!reply.Accepted)
+            {
+                _GarvoVoLibs.Db.Log("Command refused: " + reply.Reason);
+            }
+            else if (Holder.CurrentGameGuid == gameId)
+            {
+                local();
+            }
+        });
+    }
+
+    /// <summary>
+    /// A command or chat line of the other player, pushed by the server, for the game on screen:
+    /// runs as the same request here. Pushes for other games are left out (they are fetched anew
+    /// when opened).
+    /// </summary>
+    private void ApplyPush(string name, JObject signal)
+    {
+        var game = Holder.GetCurrentGameData();
+        if (game == null || signal.GetValue("GameId", StringComparison.OrdinalIgnoreCase).ToObject<Guid>() != game.Data.Id)
+        {
+            return;
+        }
+
+        this.applyingPush = true;
+        try
+        {
+            switch (name)
+            {
+                case "AdvanceAndEarn":
+                    this.RequestAdvanceAndEarn(signal.ToObject<AdvanceAndEarnSignal>().PlayerId, null);
+                    break;
+                case "BuyPiece":
+                    var buy = signal.ToObject<BuyPieceSignal>();
+                    this.RequestBuyPiece(buy.PlayerId, buy.PieceId);
+                    break;
+                case "PlacePiece":
+                    var place = signal.ToObject<PlacePieceSignal>();
+                    this.RequestPlacePiece(place.PlayerId, place.PieceId, place.Orientation, place.Flipped, place.Coordinate, null);
+                    break;
+                case "Surrender":
+                    this.RequestSurrenderAction(signal.ToObject<GuidSignal>().Id, game.Data.Id);
+                    break;
+                case "Chat":
+                    var line = signal.ToObject<ChatMessage>();
+                    GameChatManager.Instance.AddChat(line.Message, line.Sender == game.Data.PlayerTwoID ? 1 : 0, game.Data.Players[line.Sender].Name);
+                    break;
+            }
+        }
+        finally
+        {
+            this.applyingPush = false;
+        }
     }
 
     /// <summary>

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using Assets.Scripts.AIBehaveRuntime;
 using Assets.Scripts.GameScreen;
 using garvoVo.BaseLogic.BaseModel;
+using garvoVo.BaseLogic.garvoVoMessaging.Signals;
+using garvoVo.BaseLogic.MatchMaking;
+using garvoVo.BaseLogic.Social;
 using garvoVo.Logic.PXW.AI;
 using garvoVo.Logic.PXW.Controller;
 using garvoVo.Logic.PXW.Model;
@@ -11,8 +14,9 @@ using UnityEngine;
 
 /// <summary>
 /// The game's menu and the start of the game: its buttons start a local game against the AI, a
-/// local game of two players at this device, and the tutorial. The scene wires the buttons to
-/// AIGameClicked, TwoPlayerGameClicked and TutorialClicked.
+/// local game of two players at this device, the tutorial, and an online game against another
+/// user; and list this user's online games from the server. The scene wires the buttons to
+/// AIGameClicked, TwoPlayerGameClicked, TutorialClicked, OnlineGameClicked and OnlineGamesClicked.
 /// </summary>
 public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PXWStatistics>
 {
@@ -21,6 +25,9 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
 
     /// <summary>The time for a turn of a new game.</summary>
     public int TurnTimeInMinutes = 1440;
+
+    /// <summary>The id of the user to play an online game against (inspector/input value).</summary>
+    public string OpponentId = "";
 
     /// <summary>Starts a local game of the player against the AI.</summary>
     public void AIGameClicked()
@@ -40,11 +47,61 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
         this.StartLocalGame(ScriptLocalization.Get("Player 1"), ScriptLocalization.Get("Computer"), true, true);
     }
 
-    /// <summary>Opens a game held by GameHolder where it stands.</summary>
+    /// <summary>Starts an online game of this user (player one) against the user OpponentId on the server.</summary>
+    public void OnlineGameClicked()
+    {
+        var me = zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id;
+        var opponent = new Guid(this.OpponentId);
+        var description = new CustomGameDescription
+        {
+            GameId = Guid.NewGuid(),
+            GameType = GameType.Online,
+            TurnTimeInMinutes = this.TurnTimeInMinutes,
+            Invitees = new List<Guid> { me, opponent },
+            SortedPlayerNamePairs = new List<PlayerIdNamePic>
+            {
+                new PlayerIdNamePic { Id = me, Name = ScriptLocalization.Get("Player 1") },
+                new PlayerIdNamePic { Id = opponent, Name = ScriptLocalization.Get("Player 2") }
+            }
+        };
+        MessageManager.GameHub.CreateGame(description).Done(reply =>
+        {
+            this.HoldOnlineGame(reply.Game);
+            this.ShowGame(reply.Game.Id, false);
+        });
+    }
+
+    /// <summary>Fetches this user's online games from the server and shows the running games.</summary>
+    public void OnlineGamesClicked()
+    {
+        var me = zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id;
+        MessageManager.GameHub.MyGames(new GuidSignal(me)).Done(reply =>
+        {
+            foreach (var game in reply.Games)
+            {
+                this.HoldOnlineGame(game);
+            }
+
+            this.RunningClicked();
+        });
+    }
+
+    /// <summary>Opens a game held by GameHolder where it stands; an online game is fetched anew first.</summary>
     /// <param name="gameId">The game's id.</param>
     public override void OpenGame(Guid gameId)
     {
-        this.ShowGame(gameId, false);
+        var gameData = zfMonoBehaviourSingleton<GameHolder<PXWGame, PXWPlayer, PXWStatistics>>.Instance.Games[gameId];
+        if (gameData.IsLocal)
+        {
+            this.ShowGame(gameId, false);
+            return;
+        }
+
+        MessageManager.GameHub.GetGame(new GuidSignal(gameId)).Done(reply =>
+        {
+            gameData.Data = reply.Game;
+            this.ShowGame(gameId, false);
+        });
     }
 
     /// <summary>A game is running until it has ended.</summary>
@@ -89,6 +146,17 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
 
         zfMonoBehaviourSingleton<GameHolder<PXWGame, PXWPlayer, PXWStatistics>>.Instance.Games[game.Id] = gameData;
         this.ShowGame(game.Id, tutorial);
+    }
+
+    /// <summary>Holds an online game of this user: IsLocal false, this user its local player.</summary>
+    private void HoldOnlineGame(PXWGame game)
+    {
+        zfMonoBehaviourSingleton<GameHolder<PXWGame, PXWPlayer, PXWStatistics>>.Instance.Games[game.Id] = new GameData<PXWGame, PXWPlayer, PXWStatistics>
+        {
+            Data = game,
+            IsLocal = false,
+            LocalPlayers = new List<Guid> { zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id }
+        };
     }
 
     /// <summary>

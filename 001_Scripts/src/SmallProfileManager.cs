@@ -1,11 +1,12 @@
 using System;
+using garvoVo.BaseLogic.Profile;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The small profile card of a player, opened from a HUD of the game screen. Its picture is
-/// blank art; the friend buttons' clicks belong to the online part. The scene wires the close
-/// button to Close.
+/// blank art. The scene wires the close button to Close and the friend buttons to
+/// AskFriendClicked, AcceptFriendClicked and RejectFriendClicked (sent to the server).
 /// </summary>
 public class SmallProfileManager : zfMonoBehaviourSingleton<SmallProfileManager>
 {
@@ -48,6 +49,30 @@ public class SmallProfileManager : zfMonoBehaviourSingleton<SmallProfileManager>
         this.FriendButton.SetActive(showFriendButton);
         this.AcceptRejectFriendButtons.SetActive(showAcceptRejectFriend);
         this.Panel.SetActive(true);
+    }
+
+    /// <summary>Asks the player shown for friendship.</summary>
+    public void AskFriendClicked()
+    {
+        MessageManager.GameHub.AskFriendship(this.Friendship(true)).Done(reply => this.FriendButton.SetActive(!reply.Accepted));
+    }
+
+    /// <summary>Accepts the shown player's friend request.</summary>
+    public void AcceptFriendClicked()
+    {
+        MessageManager.GameHub.AnswerFriendship(this.Friendship(true)).Done(reply => this.AcceptRejectFriendButtons.SetActive(!reply.Accepted));
+    }
+
+    /// <summary>Rejects the shown player's friend request.</summary>
+    public void RejectFriendClicked()
+    {
+        MessageManager.GameHub.AnswerFriendship(this.Friendship(false)).Done(reply => this.AcceptRejectFriendButtons.SetActive(!reply.Accepted));
+    }
+
+    /// <summary>This user's side of the friendship with the player shown.</summary>
+    private FriendInfo Friendship(bool accepted)
+    {
+        return new FriendInfo { UserId = zfMonoBehaviourSingleton<AccountInformationHolder>.Instance.Id, FriendId = this.PlayerId, AcceptedSelf = accepted };
     }
 
     /// <summary>Hides the card.</summary>
