@@ -35,6 +35,10 @@ public class ButtonMover : zfMonoBehaviourSingleton<ButtonMover>
     /// Flies `amount` tokens from one place to the other, despawns them on arrival and calls onDone
     /// once; with no tokens it is called at once.
     /// </summary>
+    /// <param name="from">Where the tokens start.</param>
+    /// <param name="to">Where the tokens go.</param>
+    /// <param name="amount">The number of tokens.</param>
+    /// <param name="onDone">Called once when all have arrived.</param>
     private void Move(Transform from, Transform to, int amount, Action onDone)
     {
         if (amount <= 0)
