@@ -247,12 +247,12 @@ namespace Tests.Logic
         [Fact]
         public void StatisticsCombineIntoANewSet()
         {
-            var first = new PXWStatistics { PlayedMatches = 2, WonMatches = 1, HighestELOScore = 1300, PatchScore = 10 };
-            var second = new PXWStatistics { PlayedMatches = 1, LostMatches = 1, HighestELOScore = 1200, HoleScore = -4 };
+            var first = new PXWStatistics { PlayedMatches = 2, WonMatches = 1, HighestELOScore = 1300, PatchScore = 10, Holes = 3 };
+            var second = new PXWStatistics { PlayedMatches = 1, LostMatches = 1, HighestELOScore = 1200, HoleScore = -4, Holes = 2 };
             var c = (PXWStatistics)first.Combine(first, second);
 
             Assert.Equal((3, 1, 1, 1300, 1200), (c.PlayedMatches, c.WonMatches, c.LostMatches, c.HighestELOScore, c.CurrentELOScore));
-            Assert.Equal((10, -4, 2), (c.PatchScore, c.HoleScore, first.PlayedMatches));
+            Assert.Equal((10, -4, 5, 2), (c.PatchScore, c.HoleScore, c.Holes, first.PlayedMatches));
         }
 
         [Fact]

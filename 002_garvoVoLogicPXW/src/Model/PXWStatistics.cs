@@ -35,6 +35,7 @@ namespace garvoVo.Logic.PXW.Model
                 BonusScore = ges1.BonusScore + ges2.BonusScore,
                 CurrentELOScore = ges2.HighestELOScore,
                 HighestELOScore = ges1.HighestELOScore > ges2.HighestELOScore ? ges1.HighestELOScore : ges2.HighestELOScore,
+                Holes = ges1.Holes + ges2.Holes,
                 HoleScore = ges1.HoleScore + ges2.HoleScore,
                 PatchScore = ges1.PatchScore + ges2.PatchScore,
                 LostMatches = ges1.LostMatches + ges2.LostMatches,
