@@ -421,8 +421,7 @@ namespace Example
             this.NextPieces = this.Make<NextPiecesManager>(ui, "NextPieces", typeof(zfUGUITweener));
             this.Btn(this.NextPieces.gameObject, "ToggleShown", () => this.NextPieces.ToggleShown());
 
-            // The 2D time token moves in screen pixels from From to To: released at To, or dropped on the track
-            // half-way, it advances (the track is not at To: a drop there would be followed by a second request).
+            // The 2D time token moves in screen pixels from From to To, where the track takes its drop.
             var advance = this.Make<AdvanceInteractionManager>(ui, "AdvanceInteraction", typeof(zfTransformTweener));
             this.Token2D = this.Make<Player2DTokenDragHandler>(advance.transform, "Token2D", typeof(CanvasGroup));
             this.Token2D.FromTransform = At(this.Obj(advance.transform, "TokenFrom").transform, 100f, 100f, 0f);
@@ -431,7 +430,7 @@ namespace Example
             Set(this.Token2D, "YDisplacement", 40f);
             At(this.Token2D, 100f, 100f, 0f);
             this.Drop2D = this.Make<Timeline2DDropHandler>(advance.transform, "Timeline2D");
-            At(this.Drop2D, 300f, 100f, 0f);
+            At(this.Drop2D, 500f, 100f, 0f);
 
             this.Tutorial = this.Make<TutorialScreenManager>(ui, "Tutorial");
             this.Tutorial.Explanations = Array.ConvertAll(new[] { "Points", "Button", "Holes", "NextPieces", "Income", "Bonus", "Menu" },

@@ -123,7 +123,7 @@ public class Player2DTokenDragHandler : MonoBehaviour, IBeginDragHandler, IDragH
 			MonoBehaviourSingleton<SoundManager>.Instance.Play("ReleaseTile");
 			transform.position = new Vector3(startXPosition,startEndYPosition,0f);
 		}
-		else if(Math.Abs(transform.position.x - ToTransform.position.x) < .1f)
+		else if(DragState == DragState.Dragging && Math.Abs(transform.position.x - ToTransform.position.x) < .1f)
 		{
 			zfMonoBehaviourSingleton<AdvanceInteractionManager>.Instance.Hide();
 			DragState = DragState.Waiting;
