@@ -19,6 +19,7 @@ namespace Tests.Online
     /// <summary>
     /// A command round trip through the client's hub proxy against the server stand-in.
     /// </summary>
+    [Collection("Engine")]
     public class HubRoundTripTests
     {
         [Fact]
