@@ -195,7 +195,8 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
 
             if (game.PieceToPlace > -1)
             {
-                MessageManager.Instance.InteractionPlacePiece(game.CurrentPlayer, game.PieceToPlace, true);
+                // The rebuilt circle already has the marker just before the pieces on offer: it does not move again.
+                MessageManager.Instance.InteractionPlacePiece(game.CurrentPlayer, game.PieceToPlace, false);
             }
             else
             {
