@@ -417,7 +417,8 @@ namespace Example
             }
 
             this.Make<ButtonMover>(ui, "ButtonMover").TokenPrefab = this.Obj(this.PrefabRoot.transform, "ButtonToken");
-            this.Make<CurrentPriceTagManager>(ui, "CurrentPriceTag", typeof(zfTransformTweener));
+            var priceTag = this.Make<CurrentPriceTagManager>(ui, "CurrentPriceTag", typeof(zfTransformTweener));
+            State(priceTag.GetComponent<zfTransformTweener>(), "Enter", new Vector3(960f, 900f, 0f));
             this.NextPieces = this.Make<NextPiecesManager>(ui, "NextPieces", typeof(zfUGUITweener));
             this.Btn(this.NextPieces.gameObject, "ToggleShown", () => this.NextPieces.ToggleShown());
 

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 
 /// <summary>
-/// JSON text of client objects (the local game's save).
+/// JSON text of client objects (the local game's save) and back.
 /// </summary>
 public static class JsonHelper
 {
@@ -11,5 +11,13 @@ public static class JsonHelper
     public static string Serialize(object obj)
     {
         return JsonConvert.SerializeObject(obj);
+    }
+
+    /// <summary>
+    /// Returns the object of type T that the JSON text holds.
+    /// </summary>
+    public static T Deserialize<T>(string text)
+    {
+        return JsonConvert.DeserializeObject<T>(text);
     }
 }

@@ -26,7 +26,7 @@ public abstract class MenuScreenManagerBase<TGame, TPlayer, TStats> : zfMonoBeha
     private readonly List<GameObject> entries = new List<GameObject>();
 
     /// <summary>The menu is what the game starts with.</summary>
-    public void Start()
+    public virtual void Start()
     {
         this.FullyLoaded(true);
     }

@@ -35,6 +35,12 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
     /// <summary>True while a command pushed by the server runs: it is not sent back.</summary>
     private bool applyingPush;
 
+    /// <summary>
+    /// What the server pushed while a pushed buy showed its price, to run in order once the buy's
+    /// rule has run; null while no pushed buy is showing its price.
+    /// </summary>
+    private Queue<(string Name, JObject Signal)> heldPushes;
+
     /// <summary>The proxy of the game server's hub.</summary>
     public static garvoVoGamePXWHub GameHub { get; } = new garvoVoGamePXWHub();
 
@@ -134,7 +140,8 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
     }
 
     /// <summary>
-    /// Buys a piece for the player: shows its price first, then runs the rule.
+    /// Buys a piece for the player: shows its price first, then runs the rule. A pushed buy holds
+    /// the pushes that follow it until then.
     /// </summary>
     public void RequestBuyPiece(Guid playerId, int pieceId)
     {
@@ -142,12 +149,28 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
         var game = Holder.GetCurrentGameData();
         this.Command(gameId, GameHub.BuyPiece, new BuyPieceSignal(playerId, pieceId), () =>
         {
+            var pushed = this.applyingPush;
+            if (pushed)
+            {
+                this.heldPushes = new Queue<(string, JObject)>();
+            }
+
             MainGameScreenManager.Instance.ShowPrice(pieceId).Done(() =>
             {
                 // The game may have been closed while the price was shown.
                 if (Holder.CurrentGameGuid == gameId)
                 {
                     this.RunRule(() => GameLogicController.BuyPiece(game.Data, playerId, pieceId, this));
+                }
+
+                if (pushed)
+                {
+                    var held = this.heldPushes;
+                    this.heldPushes = null;
+                    foreach (var push in held)
+                    {
+                        this.ApplyPush(push.Name, push.Signal);
+                    }
                 }
             });
         });
@@ -244,11 +267,17 @@ public class MessageManager : zfMonoBehaviourSingleton<MessageManager>, IPXWMess
 
     /// <summary>
     /// A command or chat line of the other player, pushed by the server, for the game on screen:
-    /// runs as the same request here. Pushes for other games are left out (they are fetched anew
-    /// when opened).
+    /// runs as the same request here, in the order the pushes arrive. Pushes for other games are
+    /// left out (they are fetched anew when opened).
     /// </summary>
     private void ApplyPush(string name, JObject signal)
     {
+        if (this.heldPushes != null)
+        {
+            this.heldPushes.Enqueue((name, signal));
+            return;
+        }
+
         var game = Holder.GetCurrentGameData();
         if (game == null || signal.GetValue("GameId", StringComparison.OrdinalIgnoreCase).ToObject<Guid>() != game.Data.Id)
         {

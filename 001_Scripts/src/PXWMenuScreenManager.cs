@@ -10,6 +10,7 @@ using garvoVo.Logic.PXW.AI;
 using garvoVo.Logic.PXW.Controller;
 using garvoVo.Logic.PXW.Model;
 using I2.Loc;
+using UnifiedIO;
 using UnityEngine;
 
 /// <summary>
@@ -28,6 +29,13 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
 
     /// <summary>The id of the user to play an online game against (inspector/input value).</summary>
     public string OpponentId = "";
+
+    /// <summary>The start: holds the saved local games, then shows the menu.</summary>
+    public override void Start()
+    {
+        this.HoldSavedGames();
+        base.Start();
+    }
 
     /// <summary>Starts a local game of the player against the AI.</summary>
     public void AIGameClicked()
@@ -160,6 +168,27 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
     }
 
     /// <summary>
+    /// Holds each local game that MainGameScreenManager.SaveLocalGame wrote under /games as a local
+    /// game: its players with IsAI are played by the AI, the others sit at this device.
+    /// </summary>
+    private void HoldSavedGames()
+    {
+        const string directory = "/games";
+        Directory.Create(directory);
+        foreach (var path in Directory.GetFiles(directory))
+        {
+            var game = JsonHelper.Deserialize<PXWGame>(File.ReadText(path));
+            var gameData = new GameData<PXWGame, PXWPlayer, PXWStatistics> { Data = game, IsLocal = true };
+            foreach (var player in game.Players.Values)
+            {
+                (player.IsAI ? gameData.AiPlayers : gameData.LocalPlayers).Add(player.Id);
+            }
+
+            zfMonoBehaviourSingleton<GameHolder<PXWGame, PXWPlayer, PXWStatistics>>.Instance.Games[game.Id] = gameData;
+        }
+    }
+
+    /// <summary>
     /// Makes a held game current, gives its AI players their AI, hides the menu and opens the
     /// game screen; then shows the turn (or the pending placement) the game stands at.
     /// </summary>
@@ -196,6 +225,8 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
             if (game.PieceToPlace > -1)
             {
                 // The rebuilt circle already has the marker just before the pieces on offer: it does not move again.
+                // It shows the piece in its base orientation, so the game's piece is brought back to it.
+                PieceController.ResetOrientation(game.AllPieces[game.PieceToPlace]);
                 MessageManager.Instance.InteractionPlacePiece(game.CurrentPlayer, game.PieceToPlace, false);
             }
             else

@@ -14,6 +14,12 @@ namespace UnifiedIO
             System.IO.Directory.CreateDirectory(Directory.FullPath(path));
         }
 
+        /// <summary>Gets the paths of the files in the directory, each as path + "/" + its name.</summary>
+        public static string[] GetFiles(string path)
+        {
+            return System.Array.ConvertAll(System.IO.Directory.GetFiles(Directory.FullPath(path)), file => path + "/" + System.IO.Path.GetFileName(file));
+        }
+
         /// <summary>Gets the file system path of a path below the persistent data path.</summary>
         internal static string FullPath(string path)
         {
@@ -28,6 +34,12 @@ namespace UnifiedIO
         public static void WriteText(string path, string text)
         {
             System.IO.File.WriteAllText(Directory.FullPath(path), text);
+        }
+
+        /// <summary>Reads the text of the file.</summary>
+        public static string ReadText(string path)
+        {
+            return System.IO.File.ReadAllText(Directory.FullPath(path));
         }
     }
 }

@@ -126,16 +126,42 @@ namespace Tests.Client
             Assert.Contains(("pxw.tosbb", 100.0), EngineHost.ReportedProgress);
         }
 
+        [Fact]
+        public void TwoPlayersAtThisDeviceSeeTheirButtonsOnTheirOwnHuds()
+        {
+            this.Start("TwoPlayerGameClicked", 1);
+            PXWPlayer one = this.game.Players[this.game.PlayerOneID], two = this.game.Players[this.game.PlayerTwoID];
+            Action assertHuds = () => Assert.Equal((one.Buttons.ToString(), two.Buttons.ToString()), (this.scene.Huds[0].ButtonsText.text, this.scene.Huds[1].ButtonsText.text));
+            for (int i = 0; i < 3; i++)
+            {
+                this.DragTimeToken2D();
+                Assert.True(this.scene.Settle());
+                assertHuds();
+            }
+
+            Assert.Equal(two.Id, this.game.CurrentPlayer);
+            this.BuyOnto(1, 4, 4, 1);
+            Assert.Equal(1, this.game.PieceToPlace);
+            assertHuds();
+        }
+
         /// <summary>
         /// Opens a game against the AI through the menu with the human (player one) on turn, puts the given
         /// pieces first in the circle (in that order) and lets the human buy from it.
         /// </summary>
         private void Start(params int[] first)
         {
+            this.Start("AIGameClicked", first);
+        }
+
+        /// <summary>Opens a game through the menu's button and puts the given pieces first in the circle.</summary>
+        private void Start(string button, params int[] first)
+        {
             EngineHost.Reset();
+            EngineHost.PersistentDataPath = System.IO.Directory.CreateTempSubdirectory("pxw").FullName;
             this.scene = PlaceholderScene.Build();
             this.scene.Settle();
-            this.scene.Click("AIGameClicked");
+            this.scene.Click(button);
             Assert.True(this.scene.Settle());
             this.game = this.scene.Games.GetCurrentGameData().Data;
             this.game.PiecesLeft.RemoveAll(id => first.Contains(id));
@@ -145,12 +171,12 @@ namespace Tests.Client
             this.scene.Parameters.DragDisplacement = Vector2.zero;
         }
 
-        /// <summary>Drags a piece of the circle onto a cell of the human's board (buying it) and settles.</summary>
-        private GameObject BuyOnto(int pieceId, int x, int y)
+        /// <summary>Drags a piece of the circle onto a cell of a board (the human's by default), buying it, and settles.</summary>
+        private GameObject BuyOnto(int pieceId, int x, int y, int board = 0)
         {
             var piece = this.scene.Circle.PuzzlePieces[pieceId];
             this.scene.Drag(piece.GetComponent<PuzzlePieceDragHandler>(), this.scene.ScreenPoint(piece.transform),
-                this.scene.ScreenPoint(this.scene.Boards[0].Coordinates[x, y].transform));
+                this.scene.ScreenPoint(this.scene.Boards[board].Coordinates[x, y].transform));
             Assert.True(this.scene.Settle());
             return piece;
         }

@@ -130,6 +130,8 @@ namespace Tests.Client
             this.Open("AIGameClicked");
             this.BuyOnto(2, 2);
             int piece = this.Game.Data.PieceToPlace;
+            this.scene.Boards[0].TurnRightButton.GetComponent<ManipulationButton>().OnPointerClick(new PointerEventData());
+            Assert.True(this.scene.Settle());
 
             this.Click("ToRunningGamesClicked");
             this.scene.Menu.RunningGamesList.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData());
@@ -138,12 +140,14 @@ namespace Tests.Client
             Assert.Equal(this.scene.Boards[0].bonusPiecePlace, this.scene.Circle.PuzzlePieces[piece].transform.parent);
             var lastSpot = this.scene.Circle.GetComponentsInChildren<CircleSpot>().Last().transform;
             Assert.StartsWith("TimeMarker", lastSpot.GetChild(0).name);
+            var model = this.Game.Data.AllPieces[piece];
+            var handler = this.scene.Circle.PuzzlePieces[piece].GetComponent<PieceHandler>();
+            Assert.Equal((0, false, 0, false), (model.Orientation, model.Flipped, handler.orientation, handler.flipped));
         }
 
         [Fact]
         public void QuitSavesTheLocalGame()
         {
-            EngineHost.PersistentDataPath = Directory.CreateTempSubdirectory("pxw").FullName;
             this.Open("AIGameClicked");
             var game = this.Game.Data;
 
@@ -152,6 +156,27 @@ namespace Tests.Client
             Assert.Equal((game.Id, game.PlayerOneID, game.CurrentPlayer), (saved.Id, saved.PlayerOneID, saved.CurrentPlayer));
             Assert.Equal("Computer", saved.Players[game.PlayerTwoID].Name);
             Assert.Equal(game.PiecesLeft, saved.PiecesLeft);
+        }
+
+        [Fact]
+        public void ASavedGameIsListedAfterAStartAndContinuesWhereItStood()
+        {
+            this.Open("AIGameClicked");
+            this.BuyOnto(2, 2);
+            var game = this.Game.Data;
+            EngineHost.SendApplicationQuit();
+
+            EngineHost.Reset();
+            this.scene = PlaceholderScene.Build();
+            this.Click("RunningClicked");
+            var entry = Assert.Single(this.scene.Menu.RunningGamesList.GetComponentsInChildren<Button>());
+            entry.OnPointerClick(new PointerEventData());
+            Assert.True(this.scene.Settle());
+            Assert.Equal((game.Id, game.PieceToPlace), (this.Game.Data.Id, this.Game.Data.PieceToPlace));
+            Assert.Equal(new[] { game.PlayerOneID }, this.Game.LocalPlayers);
+            Assert.Equal(new[] { game.PlayerTwoID }, this.Game.AiPlayers);
+            Assert.Equal(InteractionState.PiecePlacing, this.scene.Screen.InteractionState);
+            Assert.Equal(this.scene.Boards[0].bonusPiecePlace, this.scene.Circle.PuzzlePieces[game.PieceToPlace].transform.parent);
         }
 
         [Fact]
@@ -182,6 +207,7 @@ namespace Tests.Client
         private void Open(string button)
         {
             EngineHost.Reset();
+            EngineHost.PersistentDataPath = Directory.CreateTempSubdirectory("pxw").FullName;
             this.scene = PlaceholderScene.Build();
             this.Click(button);
         }

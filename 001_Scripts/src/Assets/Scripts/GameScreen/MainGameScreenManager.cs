@@ -571,8 +571,7 @@ namespace Assets.Scripts.GameScreen
             {
                 blockInterface = false;
                 // HUD 0 is the local player's side. With exactly one local player the receiver is
-                // mapped to a side. With none, seat order is used. With two local players the last
-                // branch always uses HUD 0.
+                // mapped to a side. With none, and with two local players, seat order is used.
                 if (game.LocalPlayers.Contains(game.Data.PlayerOneID) && !game.LocalPlayers.Contains(game.Data.PlayerTwoID) ||
                     game.LocalPlayers.Count == 0)
                 {
@@ -614,9 +613,10 @@ namespace Assets.Scripts.GameScreen
                 }
                 else
                 {
-                    zfMonoBehaviourSingleton<ButtonMover>.Instance.MoveButtonFromBagToPlayer(0, amount, () =>
+                    var hudnumber = playerId == game.Data.PlayerOneID ? 0 : 1;
+                    zfMonoBehaviourSingleton<ButtonMover>.Instance.MoveButtonFromBagToPlayer(hudnumber, amount, () =>
                     {
-                        playerHuds[0].ChangeButtonCount(amount);
+                        playerHuds[hudnumber].ChangeButtonCount(amount);
                         def.Resolve();
                     });
                 }
@@ -655,7 +655,8 @@ namespace Assets.Scripts.GameScreen
 
         /// <summary>
         /// Shows a payment. The count on the HUD goes down at once, and the promise resolves when
-        /// the buttons reach the bag. A local payer is drawn on HUD 0 and any other payer on HUD 1.
+        /// the buttons reach the bag. The only local payer is drawn on HUD 0 and any other payer on
+        /// HUD 1; with two local players the HUDs follow seat order.
         /// </summary>
         public Promises.Promise DisplayButtonExpense(Guid playerId, int amount)
         {
@@ -670,7 +671,7 @@ namespace Assets.Scripts.GameScreen
             var game = zfMonoBehaviourSingleton<GameHolder<PXWGame, PXWPlayer, PXWStatistics>>.Instance.GetCurrentGameData();
             zfMonoBehaviourSingleton<CurrentPriceTagManager>.Instance.AnimateButtons();
 
-            if (game.LocalPlayers.Contains(playerId))
+            if (game.LocalPlayers.Contains(playerId) && (game.LocalPlayers.Count < 2 || playerId == game.Data.PlayerOneID))
             {
                 playerHuds[0].ChangeButtonCount(-amount);
                 zfMonoBehaviourSingleton<ButtonMover>.Instance.MoveButtonFromPlayerToBag(0, amount, () =>
