@@ -338,7 +338,6 @@ namespace Example
             At(space, 14f, 0f, 8f);
             this.Timeline.Piece7X7Space = space.gameObject;
             this.Timeline.Piece7X7 = this.Obj(space.transform, "Piece7X7", typeof(InOutToggler));
-            this.Timeline.Piece7X7.GetComponent<InOutToggler>().Tweener = space;
             this.Token3D = this.Make<PlayerTokenDragHandler>(this.Timeline.transform, "Token3D", typeof(BoxCollider));
             At(this.Token3D, 0f, 0f, 6f);
             this.Token3D.DragTriggerDir = DragTriggerDir.Both;

@@ -81,12 +81,6 @@ public class PXWAchievementsManager : zfMonoBehaviourSingleton<PXWAchievementsMa
         }
 
         var id = garvoVoPXWConstants.Prefix + "." + name;
-        Social.ReportProgress(id, 100.0, success =>
-        {
-            if (!success)
-            {
-                _GarvoVoLibs.Db.Log("Achievement not reported: " + id);
-            }
-        });
+        Social.ReportProgress(id, 100.0, null);
     }
 }

@@ -2,15 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// The replay controls of the game screen. The game screen shows this object only for games of
-/// type Replay; nothing in the client plays replays, so the controls only show, hide and pause.
+/// type Replay; nothing in the client plays replays, so the controls only show and hide.
 /// </summary>
 public class ReplayManager : zfMonoBehaviourSingleton<ReplayManager>
 {
     /// <summary>The replay controls object.</summary>
     public GameObject Controls;
-
-    /// <summary>Whether the replay is stopped.</summary>
-    public bool Paused { get; private set; }
 
     /// <summary>Shows or hides the replay controls.</summary>
     /// <param name="enabled">True shows them.</param>
@@ -19,9 +16,8 @@ public class ReplayManager : zfMonoBehaviourSingleton<ReplayManager>
         this.Controls.SetActive(enabled);
     }
 
-    /// <summary>Stops the replay, as when the game screen is left.</summary>
+    /// <summary>Called when the game screen is left; with no replay playing there is nothing to stop.</summary>
     public void Pause()
     {
-        this.Paused = true;
     }
 }

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The small profile card of a player, opened from a HUD of the game screen. Its picture is
-/// blank art. The scene wires the close button to Close and the friend buttons to
+/// The small profile card of a player, opened from a HUD of the game screen. It shows no
+/// picture. The scene wires the close button to Close and the friend buttons to
 /// AskFriendClicked, AcceptFriendClicked and RejectFriendClicked (sent to the server).
 /// </summary>
 public class SmallProfileManager : zfMonoBehaviourSingleton<SmallProfileManager>
@@ -36,7 +36,7 @@ public class SmallProfileManager : zfMonoBehaviourSingleton<SmallProfileManager>
     /// <param name="isLocal">Whether the game is a local one.</param>
     /// <param name="playerId">The player's id.</param>
     /// <param name="playerName">The player's name.</param>
-    /// <param name="imageUrl">The player's picture (not loaded: the art is blank).</param>
+    /// <param name="imageUrl">The player's picture (not loaded: the card shows no picture).</param>
     /// <param name="isOwn">Whether this player plays at this device.</param>
     /// <param name="showFriendButton">Whether to offer asking for friendship.</param>
     /// <param name="showAcceptRejectFriend">Whether to offer accepting or rejecting a friend request.</param>

@@ -57,10 +57,7 @@ public class TutorialScreenManager : zfMonoBehaviourSingleton<TutorialScreenMana
     /// <param name="step">The step, counted from 0.</param>
     /// <param name="stepCount">The number of steps.</param>
     /// <param name="showNext">Whether the card has a Next button; without it a game event advances the tutorial.</param>
-    /// <param name="showBackdrop">
-    /// The callers' second flag; its meaning is not determinable from them, so it plainly
-    /// shows the dark backdrop.
-    /// </param>
+    /// <param name="showBackdrop">Whether the dark backdrop is shown.</param>
     /// <param name="anchor">"TopRight", "TopLeft", "BottomLeft", "BottomRight", or "" for the centre.</param>
     public void Show(int step, int stepCount, bool showNext, bool showBackdrop, string anchor)
     {

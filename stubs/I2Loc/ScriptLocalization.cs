@@ -25,16 +25,11 @@ namespace I2.Loc
             return ScriptLocalization.terms.TryGetValue(term, out text) ? text : term;
         }
 
-        /// <summary>Reads Localization.csv (the first ';' of a line ends the term); no file gives an empty table.</summary>
+        /// <summary>Reads Localization.csv (the first ';' of a line ends the term).</summary>
         private static Dictionary<string, string> Load()
         {
             var table = new Dictionary<string, string>();
             var path = Path.Combine(AppContext.BaseDirectory, "Localization.csv");
-            if (!File.Exists(path))
-            {
-                return table;
-            }
-
             foreach (var line in File.ReadAllLines(path))
             {
                 var split = line.IndexOf(';');

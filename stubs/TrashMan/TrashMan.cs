@@ -31,18 +31,13 @@ public static class TrashMan
             rotation = Quaternion.identity;
         }
 
-        GameObject copy = null;
+        GameObject copy;
         Stack<GameObject> bin;
-        if (TrashMan.Bins.TryGetValue(go, out bin))
+        if (TrashMan.Bins.TryGetValue(go, out bin) && bin.Count > 0)
         {
-            // A pooled copy that was destroyed meanwhile is skipped.
-            while (copy == null && bin.Count > 0)
-            {
-                copy = bin.Pop();
-            }
+            copy = bin.Pop();
         }
-
-        if (copy == null)
+        else
         {
             copy = (GameObject)Object.Instantiate(go, position, rotation);
             TrashMan.Prefabs[copy] = go;
@@ -74,10 +69,7 @@ public static class TrashMan
                 TrashMan.Bins[prefab] = bin;
             }
 
-            if (!bin.Contains(go))
-            {
-                bin.Push(go);
-            }
+            bin.Push(go);
         }
     }
 

@@ -1,13 +1,10 @@
 // Stands in for the Unity engine's API (UnityEngine.AudioSource, AudioClip). Written from the callers; no engine code is
-// copied. Nothing is heard: a source only keeps its state.
+// copied. Nothing is heard.
 namespace UnityEngine
 {
-    /// <summary>Sound data; only its name and length are kept.</summary>
+    /// <summary>Sound data; only its name is kept.</summary>
     public sealed class AudioClip : Object
     {
-        /// <summary>Length in seconds.</summary>
-        internal float length;
-
         /// <summary>Creates a clip.</summary>
         private AudioClip()
         {
@@ -18,64 +15,16 @@ namespace UnityEngine
         {
             var clip = new AudioClip();
             clip.name = name;
-            clip.length = (float)lengthSamples / frequency;
             return clip;
         }
     }
 
-    /// <summary>Plays clips (silently): isPlaying holds from Play until Stop, or until the clip's length has passed
-    /// when not looping.</summary>
+    /// <summary>Plays clips (silently).</summary>
     public class AudioSource : Behaviour
     {
-        /// <summary>The clip played by Play.</summary>
-        [SerializeField]
-        private AudioClip clipValue;
-
-        /// <summary>Whether Play repeats the clip.</summary>
-        [SerializeField]
-        private bool loopValue;
-
-        /// <summary>Play was called and Stop not since.</summary>
-        private bool playing;
-
-        /// <summary>Unscaled time at which Play was called.</summary>
-        private float playStart;
-
-        /// <summary>The clip played by Play.</summary>
-        public AudioClip clip
-        {
-            get { return this.clipValue; }
-            set { this.clipValue = value; }
-        }
-
-        /// <summary>Whether Play repeats the clip.</summary>
-        public bool loop
-        {
-            get { return this.loopValue; }
-            set { this.loopValue = value; }
-        }
-
-        /// <summary>Whether the clip is playing.</summary>
-        public bool isPlaying
-        {
-            get
-            {
-                return this.playing && this.clipValue != null
-                    && (this.loopValue || Time.unscaledTime - this.playStart < this.clipValue.length);
-            }
-        }
-
-        /// <summary>Starts the clip from the beginning.</summary>
-        public void Play()
-        {
-            this.playing = true;
-            this.playStart = Time.unscaledTime;
-        }
-
-        /// <summary>Stops the clip.</summary>
+        /// <summary>Stops the clip (nothing to hear, nothing kept).</summary>
         public void Stop()
         {
-            this.playing = false;
         }
 
         /// <summary>Plays a clip once over the current one (nothing to hear, nothing kept).</summary>

@@ -36,13 +36,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Vertical field of view in degrees.</summary>
-        public float fieldOfView
-        {
-            get { return this.fieldOfViewValue; }
-            set { this.fieldOfViewValue = value; }
-        }
-
         /// <summary>The ray from the camera through a screen pixel ((0, 0) bottom left, z ignored), starting on the
         /// near plane.</summary>
         public Ray ScreenPointToRay(Vector3 position)

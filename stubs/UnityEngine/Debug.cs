@@ -3,19 +3,13 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>Logging to the console (messages to standard output, warnings and errors to standard error).</summary>
+    /// <summary>Logging to the console (messages to standard output, errors to standard error).</summary>
     public static class Debug
     {
         /// <summary>Logs a message.</summary>
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-
-        /// <summary>Logs a warning.</summary>
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + message);
         }
 
         /// <summary>Logs an error.</summary>

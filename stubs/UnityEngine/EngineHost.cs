@@ -68,8 +68,6 @@ namespace UnityEngine
             objects.RemoveAll(gameObject => gameObject.destroyed);
             behaviours.RemoveAll(behaviour => !behaviour.IsAlive);
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
-            Time.unscaledTime += deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             var frame = behaviours.ToArray();
@@ -141,9 +139,7 @@ namespace UnityEngine
             objects.Clear();
             behaviours.Clear();
             Time.deltaTime = 0f;
-            Time.unscaledDeltaTime = 0f;
             Time.time = 0f;
-            Time.unscaledTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Input.mousePosition = Vector3.zero;

@@ -17,12 +17,6 @@ namespace UnityEngine
             get { return currentTouches.Length; }
         }
 
-        /// <summary>A copy of the touches.</summary>
-        public static Touch[] touches
-        {
-            get { return (Touch[])currentTouches.Clone(); }
-        }
-
         /// <summary>The touch at the given index.</summary>
         public static Touch GetTouch(int index)
         {
@@ -39,9 +33,6 @@ namespace UnityEngine
         /// <summary>Position in pixels.</summary>
         public Vector2 position { get; set; }
 
-        /// <summary>Movement since the last frame in pixels.</summary>
-        public Vector2 deltaPosition { get; set; }
-
         /// <summary>Phase of the touch.</summary>
         public TouchPhase phase { get; set; }
     }
@@ -49,14 +40,8 @@ namespace UnityEngine
     /// <summary>Phase of a touch.</summary>
     public enum TouchPhase
     {
-        /// <summary>The finger touched the screen.</summary>
-        Began,
-
         /// <summary>The finger moved.</summary>
         Moved,
-
-        /// <summary>The finger rests.</summary>
-        Stationary,
 
         /// <summary>The finger was lifted.</summary>
         Ended,

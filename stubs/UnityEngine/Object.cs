@@ -27,12 +27,6 @@ namespace UnityEngine
 
         /// <summary>Clones a GameObject with its children and components, or the GameObject of a component (returning the
         /// clone's matching component). The clone is a root named original name + "(Clone)".</summary>
-        public static Object Instantiate(Object original)
-        {
-            return ObjectCopier.Copy(original);
-        }
-
-        /// <summary>Generic form of <see cref="Instantiate(Object)"/>.</summary>
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)ObjectCopier.Copy(original);
@@ -55,12 +49,6 @@ namespace UnityEngine
             obj.DestroyObject();
         }
 
-        /// <summary>Destroys the object at once.</summary>
-        public static void DestroyImmediate(Object obj)
-        {
-            Destroy(obj);
-        }
-
         /// <summary>True when both are null or destroyed, or both are the same object.</summary>
         public static bool operator ==(Object x, Object y)
         {
@@ -71,12 +59,6 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y)
         {
             return !CompareBaseObjects(x, y);
-        }
-
-        /// <summary>True when the object exists and has not been destroyed.</summary>
-        public static implicit operator bool(Object exists)
-        {
-            return !CompareBaseObjects(exists, null);
         }
 
         /// <summary>Same test as ==.</summary>

@@ -108,13 +108,6 @@ namespace UnityEngine
             this.colors["_Color"] = Color.white;
         }
 
-        /// <summary>The main colour ("_Color").</summary>
-        public Color color
-        {
-            get { return this.GetColor("_Color"); }
-            set { this.SetColor("_Color", value); }
-        }
-
         /// <summary>The colour of a property (clear black when never set).</summary>
         public Color GetColor(string name)
         {
@@ -178,29 +171,18 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Alpha and raycast blocking of a UI group.</summary>
+    /// <summary>Raycast blocking of a UI group.</summary>
     public sealed class CanvasGroup : Behaviour
     {
         /// <summary>Whether the group receives pointer events.</summary>
         [SerializeField]
         private bool blocksRaycastsValue = true;
 
-        /// <summary>Opacity.</summary>
-        [SerializeField]
-        private float alphaValue = 1f;
-
         /// <summary>Whether the group receives pointer events.</summary>
         public bool blocksRaycasts
         {
             get { return this.blocksRaycastsValue; }
             set { this.blocksRaycastsValue = value; }
-        }
-
-        /// <summary>Opacity.</summary>
-        public float alpha
-        {
-            get { return this.alphaValue; }
-            set { this.alphaValue = value; }
         }
     }
 }

@@ -7,17 +7,11 @@ namespace UnityEngine
         /// <summary>Seconds of the last frame times timeScale.</summary>
         public static float deltaTime { get; internal set; }
 
-        /// <summary>Seconds of the last frame.</summary>
-        public static float unscaledDeltaTime { get; internal set; }
-
         /// <summary>Scaled seconds since the start.</summary>
         public static float time { get; internal set; }
 
         /// <summary>Frames stepped since the start.</summary>
         public static int frameCount { get; internal set; }
-
-        /// <summary>Unscaled seconds since the start (for sound lengths).</summary>
-        internal static float unscaledTime { get; set; }
 
         /// <summary>Scale of game time (1 = real time, 0 = paused).</summary>
         public static float timeScale { get; set; } = 1f;

@@ -102,36 +102,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>World rotation as Euler angles in degrees.</summary>
-        public Vector3 eulerAngles
-        {
-            get { return this.rotation.eulerAngles; }
-            set { this.rotation = Quaternion.Euler(value); }
-        }
-
-        /// <summary>Local rotation as Euler angles in degrees.</summary>
-        public Vector3 localEulerAngles
-        {
-            get { return this.localRotationValue.eulerAngles; }
-            set { this.localRotation = Quaternion.Euler(value); }
-        }
-
         /// <summary>The object's up axis (local +Y) in world space.</summary>
         public Vector3 up
         {
             get { return this.rotation * Vector3.up; }
-        }
-
-        /// <summary>The object's forward axis (local +Z) in world space.</summary>
-        public Vector3 forward
-        {
-            get { return this.rotation * Vector3.forward; }
-        }
-
-        /// <summary>The object's right axis (local +X) in world space.</summary>
-        public Vector3 right
-        {
-            get { return this.rotation * new Vector3(1f, 0f, 0f); }
         }
 
         /// <summary>Number of children.</summary>
@@ -188,12 +162,6 @@ namespace UnityEngine
                 this.parentTransform.children.Remove(this);
                 this.parentTransform.children.Insert(0, this);
             }
-        }
-
-        /// <summary>Index among the parent's children (0 for a root).</summary>
-        public int GetSiblingIndex()
-        {
-            return (object)this.parentTransform == null ? 0 : this.parentTransform.children.IndexOf(this);
         }
 
         /// <summary>The child at the given sibling index.</summary>

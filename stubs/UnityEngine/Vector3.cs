@@ -39,12 +39,6 @@ namespace UnityEngine
             get { return new Vector3(0f, 1f, 0f); }
         }
 
-        /// <summary>(0, 0, 1).</summary>
-        public static Vector3 forward
-        {
-            get { return new Vector3(0f, 0f, 1f); }
-        }
-
         /// <summary>Length of the vector.</summary>
         public float magnitude
         {
@@ -96,12 +90,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        /// <summary>Scales the vector.</summary>
-        public static Vector3 operator *(float d, Vector3 a)
-        {
-            return a * d;
         }
 
         /// <summary>Divides each component.</summary>

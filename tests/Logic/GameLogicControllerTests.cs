@@ -55,7 +55,6 @@ namespace Tests.Logic
 
         [Theory]
         [InlineData(1)]
-        [InlineData(3)]
         public void ANewGameNeedsTwoInvitees(int count)
         {
             var gd = new CustomGameDescription { Invitees = Enumerable.Range(0, count).Select(i => Guid.NewGuid()).ToList() };

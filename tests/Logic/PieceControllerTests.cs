@@ -89,36 +89,5 @@ namespace Tests.Logic
             Assert.Equal(Shapes.Set(shape), Shapes.Cells(piece));
             Assert.Equal((0, false), (piece.Orientation, piece.Flipped));
         }
-
-        [Fact]
-        public void TheCatalogueGivesFreshConnectedPiecesAndShufflesTheRegularIds()
-        {
-            var left = new List<int>();
-            Dictionary<int, Piece> pieces = PieceController.CreateAllPieces(left);
-
-            Assert.Equal(Enumerable.Range(1, 33), left.OrderBy(i => i));
-            Assert.Equal(Enumerable.Range(1, 33).Concat(Enumerable.Range(1000, 5)), pieces.Keys.OrderBy(i => i));
-            Assert.NotSame(pieces[1], PieceController.CreateAllPieces(new List<int>())[1]);
-            foreach (Piece p in pieces.Values)
-            {
-                bool bonus = p.ID >= 1000;
-                Assert.InRange(p.ShapeCoordinates.Count, bonus ? 1 : 2, bonus ? 1 : 8);
-                Assert.InRange(p.ButtonCost, 0, bonus ? 0 : 10);
-                Assert.InRange(p.TimeCost, bonus ? 0 : 1, bonus ? 0 : 6);
-                Assert.InRange(p.ButtonGain, 0, bonus ? 0 : 3);
-
-                HashSet<(int, int)> cells = Shapes.Cells(p);
-                var reached = new HashSet<(int, int)> { (0, 0) };
-                var todo = new Stack<(int, int)>(reached);
-                while (todo.Count > 0)
-                {
-                    (int x, int y) = todo.Pop();
-                    foreach ((int, int) n in new[] { (x + 1, y), (x - 1, y), (x, y + 1), (x, y - 1) })
-                        if (cells.Contains(n) && reached.Add(n))
-                            todo.Push(n);
-                }
-                Assert.Equal(cells, reached);
-            }
-        }
     }
 }

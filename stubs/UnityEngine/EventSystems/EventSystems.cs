@@ -45,10 +45,5 @@ namespace UnityEngine.EventSystems
     /// <summary>Data of a pointer event.</summary>
     public class PointerEventData
     {
-        /// <summary>Pointer position in pixels.</summary>
-        public Vector2 position { get; set; }
-
-        /// <summary>Pointer movement since the last event in pixels.</summary>
-        public Vector2 delta { get; set; }
     }
 }

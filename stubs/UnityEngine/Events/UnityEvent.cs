@@ -19,12 +19,6 @@ namespace UnityEngine.Events
             this.listeners.Add(call);
         }
 
-        /// <summary>Removes every listener.</summary>
-        public void RemoveAllListeners()
-        {
-            this.listeners.Clear();
-        }
-
         /// <summary>Calls the listeners in order.</summary>
         public void Invoke()
         {
