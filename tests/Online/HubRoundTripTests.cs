@@ -149,13 +149,7 @@ namespace Tests.Online
                 result = reply;
                 done = true;
             });
-            for (int frame = 0; frame < 1000 && !done; frame++)
-            {
-                EngineHost.Step();
-                Thread.Sleep(10);
-            }
-
-            Assert.True(done);
+            Until(() => done);
             return result;
         }
     }
