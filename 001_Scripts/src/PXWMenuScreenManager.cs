@@ -227,6 +227,12 @@ public class PXWMenuScreenManager : MenuScreenManagerBase<PXWGame, PXWPlayer, PX
                 // The rebuilt circle already has the marker just before the pieces on offer: it does not move again.
                 // It shows the piece in its base orientation, so the game's piece is brought back to it.
                 PieceController.ResetOrientation(game.AllPieces[game.PieceToPlace]);
+                // A bonus piece is rebuilt on its space of the time track: it comes to the board as when it was earned.
+                if (game.PieceToPlace >= 1000)
+                {
+                    MessageManager.Instance.DisplayEarnedBonusPiece(game.CurrentPlayer, game.PieceToPlace);
+                }
+
                 MessageManager.Instance.InteractionPlacePiece(game.CurrentPlayer, game.PieceToPlace, false);
             }
             else

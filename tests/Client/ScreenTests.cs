@@ -143,6 +143,20 @@ namespace Tests.Client
             var model = this.Game.Data.AllPieces[piece];
             var handler = this.scene.Circle.PuzzlePieces[piece].GetComponent<PieceHandler>();
             Assert.Equal((0, false, 0, false), (model.Orientation, model.Flipped, handler.orientation, handler.flipped));
+
+            // A bonus piece waiting to be placed comes from its space of the time track to the board's bonus place again.
+            this.PlaceOnto(piece, 2, 2);
+            this.Game.Data.Players[this.Game.Data.PlayerTwoID].TimeIndex = 25;
+            this.scene.Drag(this.scene.Token2D, this.scene.Token2D.FromTransform.position, this.scene.Token2D.ToTransform.position, this.scene.Drop2D);
+            Assert.True(this.scene.Settle());
+            Assert.Equal(1000, this.Game.Data.PieceToPlace);
+            this.Click("ToRunningGamesClicked");
+            this.scene.Menu.RunningGamesList.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData());
+            Assert.True(this.scene.Settle());
+            var bonus = this.scene.Circle.PuzzlePieces[1000];
+            Assert.Equal(this.scene.Boards[0].bonusPiecePlace, bonus.transform.parent);
+            this.PlaceOnto(1000, 6, 6);
+            Assert.Equal(1000, this.Game.Data.Players[this.Game.Data.PlayerOneID].Board.Fields[6, 6].PieceID);
         }
 
         [Fact]
@@ -239,6 +253,16 @@ namespace Tests.Client
             this.scene.Drag(piece.GetComponent<PuzzlePieceDragHandler>(), this.scene.ScreenPoint(piece.transform), this.scene.ScreenPoint(target));
             Assert.True(this.scene.Settle());
             Assert.Equal(piece.GetComponent<PieceHandler>().PieceIndex, this.Game.Data.PieceToPlace);
+        }
+
+        /// <summary>Drags the piece to place onto a cell of the human's board and clicks Place.</summary>
+        private void PlaceOnto(int piece, int x, int y)
+        {
+            var handler = this.scene.Circle.PuzzlePieces[piece].GetComponent<PuzzlePieceDragHandler>();
+            this.scene.Drag(handler, this.scene.ScreenPoint(handler.transform), this.scene.ScreenPoint(this.scene.Boards[0].Coordinates[x, y].transform));
+            Assert.True(this.scene.Settle());
+            this.scene.Boards[0].PlaceButton.GetComponent<ManipulationButton>().OnPointerClick(new PointerEventData());
+            Assert.True(this.scene.Settle());
         }
 
         /// <summary>The tweener of the game screen's child of that name.</summary>
