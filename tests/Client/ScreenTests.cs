@@ -133,9 +133,7 @@ namespace Tests.Client
             this.scene.Boards[0].TurnRightButton.GetComponent<ManipulationButton>().OnPointerClick(new PointerEventData());
             Assert.True(this.scene.Settle());
 
-            this.Click("ToRunningGamesClicked");
-            this.scene.Menu.RunningGamesList.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData());
-            Assert.True(this.scene.Settle());
+            this.Reopen();
             Assert.Equal(InteractionState.PiecePlacing, this.scene.Screen.InteractionState);
             Assert.Equal(this.scene.Boards[0].bonusPiecePlace, this.scene.Circle.PuzzlePieces[piece].transform.parent);
             var lastSpot = this.scene.Circle.GetComponentsInChildren<CircleSpot>().Last().transform;
@@ -150,9 +148,7 @@ namespace Tests.Client
             this.scene.Drag(this.scene.Token2D, this.scene.Token2D.FromTransform.position, this.scene.Token2D.ToTransform.position, this.scene.Drop2D);
             Assert.True(this.scene.Settle());
             Assert.Equal(1000, this.Game.Data.PieceToPlace);
-            this.Click("ToRunningGamesClicked");
-            this.scene.Menu.RunningGamesList.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData());
-            Assert.True(this.scene.Settle());
+            this.Reopen();
             var bonus = this.scene.Circle.PuzzlePieces[1000];
             Assert.Equal(this.scene.Boards[0].bonusPiecePlace, bonus.transform.parent);
             this.PlaceOnto(1000, 6, 6);
@@ -253,6 +249,14 @@ namespace Tests.Client
             this.scene.Drag(piece.GetComponent<PuzzlePieceDragHandler>(), this.scene.ScreenPoint(piece.transform), this.scene.ScreenPoint(target));
             Assert.True(this.scene.Settle());
             Assert.Equal(piece.GetComponent<PieceHandler>().PieceIndex, this.Game.Data.PieceToPlace);
+        }
+
+        /// <summary>Leaves the game to the running games and opens it again from its entry.</summary>
+        private void Reopen()
+        {
+            this.Click("ToRunningGamesClicked");
+            this.scene.Menu.RunningGamesList.GetComponentInChildren<Button>().OnPointerClick(new PointerEventData());
+            Assert.True(this.scene.Settle());
         }
 
         /// <summary>Drags the piece to place onto a cell of the human's board and clicks Place.</summary>
