@@ -92,20 +92,25 @@ public class ManipulationButton : MonoBehaviour, IPointerClickHandler {
 		{
 			BoardPieceCollider coll = pieceGO.transform.parent.GetComponent<BoardPieceCollider>();
 			if(BoardController.PlacePiece(game.Data, game.Data.CurrentPlayer, piece, new Coordinate{X = coll.X, Y = coll.Y}, true, MessageManager.Instance, PXWAchievementsManager.Instance))
+			{
 				MainGameScreenManager.Instance.PlayerBoardManagers[playernumber].PlaceButton.StartTransition("Enter");
+				MainGameScreenManager.Instance.PlayerBoardManagers[playernumber].PlaceButton.GetComponent<BoxCollider>().enabled = true;
+			}
 			else
 			{
 				MainGameScreenManager.Instance.PlayerBoardManagers[playernumber].PlaceButton.StartTransition("Exit");
+				MainGameScreenManager.Instance.PlayerBoardManagers[playernumber].PlaceButton.GetComponent<BoxCollider>().enabled = false;
 				// On a failed placement the piece stays raised one unit above its cell. This marks
 				// it as an invalid spot.
 				Go.to(pieceGO.transform, ParameterHolder.Instance.GUIMovementDuration/2f, new GoTweenConfig()
-					.localPosition(new Vector3(pieceGO.transform.localPosition.x, pieceGO.transform.localPosition.y + 1,pieceGO.transform.localPosition.z),false)
+					.localPosition(new Vector3(pieceGO.transform.localPosition.x, 1,pieceGO.transform.localPosition.z),false)
 				);
 			}
 		}
 		else
 		{
 			MainGameScreenManager.Instance.PlayerBoardManagers[playernumber].PlaceButton.StartTransition("Exit");
+			MainGameScreenManager.Instance.PlayerBoardManagers[playernumber].PlaceButton.GetComponent<BoxCollider>().enabled = false;
 		}
 	}
 }

@@ -146,7 +146,7 @@ public class PlayerBoardManager : MonoBehaviour
     if (canplace)
     {
       this.PlaceButton.StartTransition("Enter");
+      PlaceButton.GetComponent<BoxCollider>().enabled = true;
     }
-    PlaceButton.GetComponent<BoxCollider>().enabled = true;
   }
 }

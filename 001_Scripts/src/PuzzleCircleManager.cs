@@ -253,7 +253,7 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
                         lastspot.PriceTagParent);
                     lastspot.PriceTagParent.localPosition =
                         new UnityEngine.Vector3(
-                            (float)piece.GetComponent<PieceHandler>().PriceTagXPlace,
+                            (float)piece.GetComponent<PieceHandler>().PriceTagXPlace - 0.5f,
                             0,
                             0);
                     pricetag.SetActive(true);
@@ -436,11 +436,12 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
         }
 
         // If the marker sits near the end and fewer than three pieces follow it, counting
-        // continues from spot 0. This wraps the purchase window around the circle.
+        // continues from spot 0, up to the last spot. This wraps the purchase window around the
+        // circle.
         if (count < 3)
         {
             int i = 0;
-            while (count < 3)
+            while (count < 3 && i < this.PieceSpots.Count)
             {
                 // The marker is always the first sibling of its spot, so checking child 0 skips
                 // the marker's own spot during the wrap.

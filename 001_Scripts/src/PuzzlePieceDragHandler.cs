@@ -87,7 +87,7 @@ public class PuzzlePieceDragHandler : MonoBehaviour, IBeginDragHandler, IEventSy
 				}
 			}
 
-			if(Math.Abs(dPos.y) >= ParameterHolder.Instance.DragTriggerDist) {
+			if(DragState == DragState.TriggerDist && Math.Abs(dPos.y) >= ParameterHolder.Instance.DragTriggerDist) {
 				if(DragTriggerDir == DragTriggerDir.Both || DragTriggerDir == DragTriggerDir.Vertical) {
 					StartDragging();
 					DragState = DragState.Dragging;
@@ -265,6 +265,7 @@ public class PuzzlePieceDragHandler : MonoBehaviour, IBeginDragHandler, IEventSy
                 draggedObject.transform.localPosition = new Vector3();
                 PuzzleCircleManager.Instance.HidePriceTags();
                 MainGameScreenManager.Instance.PlayerBoardManagers[layoutIndex].PlaceButton.StartTransition("Enter");
+                MainGameScreenManager.Instance.PlayerBoardManagers[layoutIndex].PlaceButton.GetComponent<BoxCollider>().enabled = true;
             }
 			if(!placedToBoard) {
 				//return piece to its place

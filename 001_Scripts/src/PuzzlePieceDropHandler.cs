@@ -48,6 +48,7 @@ public class PuzzlePieceDropHandler : MonoBehaviour, IEventSystemHandler, IDropH
 				PuzzlePieceDragHandler.draggedObject.transform.localPosition = new Vector3();
 				PuzzleCircleManager.Instance.HidePriceTags();
 				MainGameScreenManager.Instance.PlayerBoardManagers[currentPlayerIndex].PlaceButton.StartTransition("Enter");
+				MainGameScreenManager.Instance.PlayerBoardManagers[currentPlayerIndex].PlaceButton.GetComponent<BoxCollider>().enabled = true;
             }
         }
 	}

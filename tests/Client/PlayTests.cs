@@ -140,9 +140,34 @@ namespace Tests.Client
             }
 
             Assert.Equal(two.Id, this.game.CurrentPlayer);
+            // Player two's board is full but for the cells of piece 1 at (4, 4), so placing it earns the 7x7 bonus.
+            var cells = this.game.AllPieces[1].ShapeCoordinates.Select(c => (4 + c.X, 4 + c.Y)).ToList();
+            for (int x = 0; x < BoardController.BOARDLENGTH; x++)
+            {
+                for (int y = 0; y < BoardController.BOARDLENGTH; y++)
+                {
+                    two.Board.Fields[x, y].PieceID = cells.Contains((x, y)) ? 0 : 2;
+                }
+            }
+
             this.BuyOnto(1, 4, 4, 1);
             Assert.Equal(1, this.game.PieceToPlace);
             assertHuds();
+            this.Press(this.scene.Boards[1].PlaceButton);
+            Assert.Equal(two.Id, this.game.Bonus7x7);
+            Assert.Same(this.scene.Boards[1].transform, this.scene.Timeline.Piece7X7.transform.parent.parent);
+        }
+
+        [Fact]
+        public void TheLastTwoPiecesOfTheCircleCanBeBought()
+        {
+            this.Start(7, 1);
+            this.game.PiecesLeft.RemoveRange(2, this.game.PiecesLeft.Count - 2);
+            this.scene.Circle.Init(this.game.PiecesLeft);
+            this.scene.Circle.EnablePurchaseDragging();
+            this.BuyOnto(7, 2, 3);
+            Assert.Equal(7, this.game.PieceToPlace);
+            Assert.Equal(new[] { 1 }, this.game.PiecesLeft);
         }
 
         /// <summary>

@@ -141,6 +141,7 @@ namespace Tests.Client
             var model = this.Game.Data.AllPieces[piece];
             var handler = this.scene.Circle.PuzzlePieces[piece].GetComponent<PieceHandler>();
             Assert.Equal((0, false, 0, false), (model.Orientation, model.Flipped, handler.orientation, handler.flipped));
+            Assert.False(this.scene.Boards[0].PlaceButton.GetComponent<BoxCollider>().enabled);
 
             // A bonus piece waiting to be placed comes from its space of the time track to the board's bonus place again.
             this.PlaceOnto(piece, 2, 2);
@@ -265,6 +266,7 @@ namespace Tests.Client
             var handler = this.scene.Circle.PuzzlePieces[piece].GetComponent<PuzzlePieceDragHandler>();
             this.scene.Drag(handler, this.scene.ScreenPoint(handler.transform), this.scene.ScreenPoint(this.scene.Boards[0].Coordinates[x, y].transform));
             Assert.True(this.scene.Settle());
+            Assert.True(this.scene.Boards[0].PlaceButton.GetComponent<BoxCollider>().enabled);
             this.scene.Boards[0].PlaceButton.GetComponent<ManipulationButton>().OnPointerClick(new PointerEventData());
             Assert.True(this.scene.Settle());
         }

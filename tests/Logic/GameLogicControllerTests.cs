@@ -162,9 +162,14 @@ namespace Tests.Logic
         public void TheFirstPlayerToFillASevenBySevenSquareGetsTheBonus()
         {
             foreach (PXWPlayer p in game.Players.Values)
+            {
                 for (int x = 0; x < 7; x++)
                     for (int y = 0; y < 7; y++)
                         p.Board.Fields[x + 2, y + 1].PieceID = x == 6 && y == 6 ? 0 : 99;
+                // A run of 7 in the column before the square, sharing too few of its rows.
+                for (int y = 0; y < 7; y++)
+                    p.Board.Fields[1, y].PieceID = 99;
+            }
 
             game.PieceToPlace = 1000;
             GameLogicController.PlacePiece(game, ann, 1000, 0, false, new Coordinate { X = 8, Y = 7 }, mm, null);

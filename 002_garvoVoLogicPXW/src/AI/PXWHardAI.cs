@@ -111,6 +111,7 @@ namespace garvoVo.Logic.PXW.AI
         {
             Piece actualPiece = game.AllPieces[game.PieceToPlace];
             PieceController.ResetOrientation(actualPiece);
+            holesinpatch = GetHolesInPatch(player);
             int orientation = 0;
             bool flipped = false;
             Coordinate coords = new Coordinate();
@@ -159,9 +160,10 @@ namespace garvoVo.Logic.PXW.AI
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
                         {
-                            // The hole penalty is only applied to unflipped placements, so flipped
-                            // spots are not penalised for creating holes.
+                            // Flipped spots take the same hole penalty as unflipped ones.
                             int tempFit = CheckFit(player, actualPiece, coordinate);
+                            if (CheckHoles(player, actualPiece, coordinate))
+                                tempFit -= 4;
                             if (tempFit > maxFit)
                             {
                                 maxFit = tempFit;
@@ -257,6 +259,8 @@ namespace garvoVo.Logic.PXW.AI
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
                         {
                             int tempFit = CheckFit(player, actualPiece, coordinate);
+                            if (CheckHoles(player, actualPiece, coordinate))
+                                tempFit -= 4;
                             if (tempFit > maxFit)
                             {
                                 maxFit = tempFit;

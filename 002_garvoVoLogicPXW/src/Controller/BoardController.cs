@@ -158,15 +158,15 @@ namespace garvoVo.Logic.PXW.Controller
 					}
 					else
 					{
-						// A streak of 7 columns that is already complete is kept; otherwise the
-						// streak starts over.
+						// A streak of 7 columns that is already complete is kept; otherwise a new
+						// streak starts with this column.
 						if (numEmpty >= 7)
 						{					
 							break;
 						}
-						numEmpty = 0;
-						maxFirstColumn = -1;
-						minLastColumn = Int32.MaxValue;
+						numEmpty = 1;
+						maxFirstColumn = firstEmpty;
+						minLastColumn = lastEmpty;
 					}
 				}
                 else if(numEmpty >= 7)

@@ -120,7 +120,7 @@ namespace Assets.Scripts.GameScreen
             }
             else
             {
-                zfMonoBehaviourSingleton<OptionsManager>.Instance.SetSpeed(-1);
+                zfMonoBehaviourSingleton<OptionsManager>.Instance.SetSpeed(99);
             }
 
             // Every later access in this method goes through this snapshot of the current game.
@@ -469,10 +469,10 @@ namespace Assets.Scripts.GameScreen
                 UpdatePlayerHUD(game.Data.PlayerTwoID, false, true);
 
                 var hudnumber = 0;
-                // With at most one local player, HUD 0 belongs to the local player. The marker
-                // therefore goes to HUD 1 whenever the turn belongs to someone else. With two
-                // local players the HUDs follow seat order.
-                if (game.LocalPlayers.Count < 2)
+                // With one local player, HUD 0 belongs to the local player. The marker therefore
+                // goes to HUD 1 whenever the turn belongs to someone else. With none or two local
+                // players the HUDs follow seat order.
+                if (game.LocalPlayers.Count == 1)
                 {
                     if (!game.LocalPlayers.Contains(playerId))
                     {
@@ -656,7 +656,7 @@ namespace Assets.Scripts.GameScreen
         /// <summary>
         /// Shows a payment. The count on the HUD goes down at once, and the promise resolves when
         /// the buttons reach the bag. The only local payer is drawn on HUD 0 and any other payer on
-        /// HUD 1; with two local players the HUDs follow seat order.
+        /// HUD 1; with none or two local players the HUDs follow seat order.
         /// </summary>
         public Promises.Promise DisplayButtonExpense(Guid playerId, int amount)
         {
@@ -671,7 +671,7 @@ namespace Assets.Scripts.GameScreen
             var game = zfMonoBehaviourSingleton<GameHolder<PXWGame, PXWPlayer, PXWStatistics>>.Instance.GetCurrentGameData();
             zfMonoBehaviourSingleton<CurrentPriceTagManager>.Instance.AnimateButtons();
 
-            if (game.LocalPlayers.Contains(playerId) && (game.LocalPlayers.Count < 2 || playerId == game.Data.PlayerOneID))
+            if (game.LocalPlayers.Count == 1 ? game.LocalPlayers.Contains(playerId) : playerId == game.Data.PlayerOneID)
             {
                 playerHuds[0].ChangeButtonCount(-amount);
                 zfMonoBehaviourSingleton<ButtonMover>.Instance.MoveButtonFromPlayerToBag(0, amount, () =>
@@ -1036,9 +1036,9 @@ namespace Assets.Scripts.GameScreen
 
             MonoBehaviourSingleton<SoundManager>.Instance.Play("ZoomOut");
             zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.HideBlocker();
-            // This check is made after the sound has already played once above, so the ZoomOut
-            // sound can play twice.
-            if (zfMonoBehaviourSingleton<CenterTimelineManager>.Instance.GetComponent<zfTransformTweener>().CurrentTransition != "ZoomOut")
+            // The ZoomOut sound plays a second time only when the timeline is not already in its
+            // "Enter" state.
+            if (zfMonoBehaviourSingleton<CenterTimelineManager>.Instance.GetComponent<zfTransformTweener>().CurrentTransition != "Enter")
             {
                 MonoBehaviourSingleton<SoundManager>.Instance.Play("ZoomOut");
             }
@@ -1248,7 +1248,7 @@ namespace Assets.Scripts.GameScreen
             PlayerBoardManagers[(playernumber + 1) % 2].GetComponent<zfTransformTweener>().StartTransition("Exit", () =>
             {
 
-                PlayerBoardManagers[0].Piece7X7Animation().Done(() =>
+                PlayerBoardManagers[playernumber].Piece7X7Animation().Done(() =>
                 {
                     blockInterface = false;
                     def.Resolve();
