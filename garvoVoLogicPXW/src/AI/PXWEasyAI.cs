@@ -81,9 +81,9 @@ namespace garvoVo.Logic.PXW.AI
             //check for all orientations and find a nice spot
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
@@ -111,9 +111,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))

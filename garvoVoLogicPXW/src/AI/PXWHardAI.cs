@@ -33,53 +33,53 @@ namespace garvoVo.Logic.PXW.AI
             if (affordablePieces.Count > 0)
             {
 
-                int numberOfScoring = 0;
+                int incomeSpacesAhead = 0;
 
                 // Counts income spaces still ahead of this player, so button gain is worth more
                 // early in the game.
                 foreach (int i in game.IncomeIndexes)
                 {
                     if (i > player.TimeIndex)
-                        numberOfScoring++;
+                        incomeSpacesAhead++;
                 }
 
                 // Distance to the other player on the time track; with two players, First picks
                 // the opponent.
-                int enemyTimeIndex = game.Players.Values.First(pxwPlayer => pxwPlayer.Id != player.Id).TimeIndex - player.TimeIndex;
+                int distanceToOpponent = game.Players.Values.First(pxwPlayer => pxwPlayer.Id != player.Id).TimeIndex - player.TimeIndex;
 
                 int maxScore = int.MinValue;
                 holesinpatch = GetHolesInPatch(player);
 
-                foreach (int index in affordablePieces)
+                foreach (int pieceId in affordablePieces)
                 {          
                     int tempScore = 0;
                     bool placeable = false;
  
                     //Calculating the score of each piece in player's inventory and picking the one with the highest value
 
-                    if (CheckIfCanPlace(game, player, game.AllPieces[index], messageManager))
+                    if (CheckIfCanPlace(game, player, game.AllPieces[pieceId], messageManager))
                     {
                         placeable = true;
 
                         //The less you pay for the piece, the better
-                        tempScore -= game.AllPieces[index].TimeCost;
-                        tempScore -= game.AllPieces[index].ButtonCost;
+                        tempScore -= game.AllPieces[pieceId].TimeCost;
+                        tempScore -= game.AllPieces[pieceId].ButtonCost;
 
                         //The bigger the piece the better
-                        tempScore += game.AllPieces[index].ShapeCoordinates.Count * 2;
+                        tempScore += game.AllPieces[pieceId].ShapeCoordinates.Count * 2;
 
                         //The more income points the piece gives, the better
-                        tempScore += game.AllPieces[index].ButtonGain * numberOfScoring * 2;
+                        tempScore += game.AllPieces[pieceId].ButtonGain * incomeSpacesAhead * 2;
 
                         //the more the piece fits on player's board, the better
-                        tempScore += GetFitScore(game, player, index, messageManager);
+                        tempScore += GetFitScore(game, player, pieceId, messageManager);
 
-                        if (game.AllPieces[index].TimeCost <= enemyTimeIndex)
+                        if (game.AllPieces[pieceId].TimeCost <= distanceToOpponent)
                         {
                             // A piece whose time cost does not overtake the opponent earns half
                             // its time cost back, partly offsetting the time penalty above. For
                             // example, cost 4 gives -4 + 2.
-                            tempScore += game.AllPieces[index].TimeCost / 2;
+                            tempScore += game.AllPieces[pieceId].TimeCost / 2;
                         }
                     }
                     // Unplaceable pieces never win even if their score would be highest, because
@@ -87,7 +87,7 @@ namespace garvoVo.Logic.PXW.AI
                     if (placeable && tempScore > maxScore)
                     {
                         maxScore = tempScore;
-                        actualPiece = index;
+                        actualPiece = pieceId;
                         
                     }
                 }
@@ -121,9 +121,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
@@ -153,9 +153,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
@@ -187,22 +187,22 @@ namespace garvoVo.Logic.PXW.AI
         {
             GameBoard gb = player.Board;
             int holes = 0;
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < BoardController.BOARDLENGTH; x++)
             {
-                for (int y = 0; y < 9; y++)
+                for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                 {
                     if (gb.Fields[x, y].PieceID != 0)
                         continue;
-                    int cuter = 0;
+                    int closedSides = 0;
                     if ((x > 0 && gb.Fields[x - 1, y].PieceID != 0) || x == 0)
-                        cuter++;
+                        closedSides++;
                     if ((x < 8 && gb.Fields[x + 1, y].PieceID != 0) || x == 8)
-                        cuter++;
+                        closedSides++;
                     if ((y > 0 && gb.Fields[x, y - 1].PieceID != 0) || y == 0)
-                        cuter++;
+                        closedSides++;
                     if ((y < 8 && gb.Fields[x, y + 1].PieceID != 0 || y == 8))
-                        cuter++;
-                    if (cuter == 4)
+                        closedSides++;
+                    if (closedSides == 4)
                         holes++;
                 }
             }
@@ -223,9 +223,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
@@ -251,9 +251,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
@@ -281,27 +281,27 @@ namespace garvoVo.Logic.PXW.AI
         private bool CheckHoles(PXWPlayer player, Piece piece, Coordinate coordinate)
         {
             GameBoard gb = player.Board;
-            bool didntfind = false;
+            bool createsHole = false;
             Coordinate actual;
 
-            foreach (Coordinate phase1 in piece.ShapeCoordinates)
+            foreach (Coordinate offset in piece.ShapeCoordinates)
             {
-                actual = new Coordinate { X = phase1.X + coordinate.X, Y = phase1.Y + coordinate.Y };
+                actual = new Coordinate { X = offset.X + coordinate.X, Y = offset.Y + coordinate.Y };
                 gb.Fields[actual.X, actual.Y].PieceID = -1;
             }
 
             if (GetHolesInPatch(player) > holesinpatch)
-                didntfind = true;
+                createsHole = true;
 
-            foreach (Coordinate phase1 in piece.ShapeCoordinates)
+            foreach (Coordinate offset in piece.ShapeCoordinates)
             {
-                actual = new Coordinate { X = phase1.X + coordinate.X, Y = phase1.Y + coordinate.Y };
+                actual = new Coordinate { X = offset.X + coordinate.X, Y = offset.Y + coordinate.Y };
                 // Restoring to 0 assumes those fields were empty before, which holds because only
                 // legal placements are tested.
                 gb.Fields[actual.X, actual.Y].PieceID = 0;
             }
 
-            return didntfind;
+            return createsHole;
         }
 
 

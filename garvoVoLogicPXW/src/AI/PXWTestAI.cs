@@ -57,13 +57,11 @@ namespace garvoVo.Logic.PXW.AI
         /// </summary>
         protected bool CheckIfCanPlace(PXWGame game, PXWPlayer player, Piece piece, IPXWMessageManager messageManager)
         {
-            GameBoard gb = player.Board;
-
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         // The true argument is taken as a test-only placement, since the result is
@@ -82,9 +80,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, piece, coordinate, true, messageManager))
@@ -115,9 +113,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
@@ -142,9 +140,9 @@ namespace garvoVo.Logic.PXW.AI
 
             for (int i = 0; i < 4; i++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < BoardController.BOARDLENGTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     {
                         Coordinate coordinate = new Coordinate { X = x, Y = y };
                         if (BoardController.PlacePiece(game, player.Id, actualPiece, coordinate, true, messageManager))
@@ -175,19 +173,19 @@ namespace garvoVo.Logic.PXW.AI
             GameBoard gb = player.Board;
             int fit = 0;
 
-            foreach (Coordinate phase1 in piece.ShapeCoordinates)
+            foreach (Coordinate offset in piece.ShapeCoordinates)
             {
-                Coordinate actual = new Coordinate { X = phase1.X + coordinate.X, Y = phase1.Y + coordinate.Y };
+                Coordinate actual = new Coordinate { X = offset.X + coordinate.X, Y = offset.Y + coordinate.Y };
 
                 // Short-circuit evaluation means the board is never read outside 0..8, because the
                 // edge test comes first.
-                if ((actual.X + 1) == 9 || (gb.Fields[actual.X + 1, actual.Y].PieceID != 0))
+                if ((actual.X + 1) == BoardController.BOARDLENGTH || (gb.Fields[actual.X + 1, actual.Y].PieceID != 0))
                     fit++;
 
                 if ((actual.X - 1) < 0 || (gb.Fields[actual.X - 1, actual.Y].PieceID != 0))
                     fit++;
 
-                if ((actual.Y + 1) == 9 || (gb.Fields[actual.X, actual.Y + 1].PieceID != 0))
+                if ((actual.Y + 1) == BoardController.BOARDLENGTH || (gb.Fields[actual.X, actual.Y + 1].PieceID != 0))
                     fit++;
 
                 if ((actual.Y - 1) < 0 || (gb.Fields[actual.X, actual.Y - 1].PieceID != 0))

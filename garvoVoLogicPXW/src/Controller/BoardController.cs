@@ -103,87 +103,85 @@ namespace garvoVo.Logic.PXW.Controller
                 return;
 			
 			var board = game.Players[playerId].Board;
-            var numEmpty = 0;
-            var maxFirstColumn = -1;
-            var minLastColumn = Int32.MaxValue;
+            var filledColumns = 0;
+            var commonStart = -1;
+            var commonEnd = Int32.MaxValue;
 
 			// Scans column by column (x) looking for at least 7 adjacent columns that each hold a
 			// filled run of at least 7 cells in y, with those runs sharing a common span of at
 			// least 7 rows.
 			for(var x = 0; x < BOARDLENGTH; x++)
 			{
-				var currentEmpty = 0;
-				var firstEmpty = -1;
-				var lastEmpty = -1;
+				var runLength = 0;
+				var runStart = -1;
+				var runEnd = -1;
 				for(var y = 0; y < BOARDLENGTH; y++)
 				{
-					// Note that firstEmpty and lastEmpty actually mark the start and end of a
-					// filled run; the names stand as they are.
 					if(board.Fields[x, y].PieceID != 0)
 					{
-						if (firstEmpty == -1)
-							firstEmpty = y;
-						if(lastEmpty == -1)
-						    currentEmpty++;
+						if (runStart == -1)
+							runStart = y;
+						if(runEnd == -1)
+						    runLength++;
 					}
 					else
 					{
 						// A run of 7 or more is kept and the rest of the column is skipped; a
 						// shorter run is reset at this empty cell.
-						if(currentEmpty >= 7)
+						if(runLength >= 7)
 						{
 							//Line is filled
-							lastEmpty = y - 1;
+							runEnd = y - 1;
 							break;
 						}
-						firstEmpty = -1;
-						currentEmpty = 0;
+						runStart = -1;
+						runLength = 0;
 					}
 				}
 					
-				if(currentEmpty >= 7)
+				if(runLength >= 7)
 				{
-					if(lastEmpty == -1)
-						lastEmpty = BOARDLENGTH - 1;
+					if(runEnd == -1)
+						runEnd = BOARDLENGTH - 1;
 					// Narrows the overlap to the rows shared by every column counted so far.
 					// Example: runs 0..7 and 2..8 overlap in rows 2..7, which is six apart, so 7
 					// rows are shared.
-					maxFirstColumn = Math.Max(maxFirstColumn, firstEmpty);
-					minLastColumn = Math.Min(minLastColumn, lastEmpty);
+					commonStart = Math.Max(commonStart, runStart);
+					commonEnd = Math.Min(commonEnd, runEnd);
 
 					//Count how many lines are filled between the others
-					if(minLastColumn - maxFirstColumn >= 6)
+					if(commonEnd - commonStart >= 6)
 					{
-						numEmpty++;
+						filledColumns++;
 					}
 					else
 					{
 						// A streak of 7 columns that is already complete is kept; otherwise a new
 						// streak starts with this column.
-						if (numEmpty >= 7)
+						if (filledColumns >= 7)
 						{					
 							break;
 						}
-						numEmpty = 1;
-						maxFirstColumn = firstEmpty;
-						minLastColumn = lastEmpty;
+						filledColumns = 1;
+						commonStart = runStart;
+						commonEnd = runEnd;
 					}
 				}
-                else if(numEmpty >= 7)
+                else if(filledColumns >= 7)
                 {
                     //Bonus!
 					break;
                 }
                 else
                 {
-					numEmpty = 0;
-					maxFirstColumn = -1;
-					minLastColumn = Int32.MaxValue;
+					filledColumns = 0;
+					commonStart = -1;
+					commonEnd = Int32.MaxValue;
                 }
 			}
             // The streak can also reach 7 on the last column, with no later column to trigger the
             // break.
-            if (numEmpty >= 7)
+            if (filledColumns >= 7)
             {
                 //At least 7 lines after each other were filled over a common span of 7 columns
                 if (achievementManager != null)

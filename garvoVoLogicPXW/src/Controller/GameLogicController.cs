@@ -77,8 +77,7 @@ namespace garvoVo.Logic.PXW.Controller
 
 
       g.CurrentPlayer = player1.Id;
-      Random rand = new Random();
-      g.StartSeed = rand.Next(); // integer
+      g.StartSeed = new Random().Next();
 
       return g;
     }
@@ -151,8 +150,8 @@ namespace garvoVo.Logic.PXW.Controller
                    select p.Value.TimeIndex).First())
           {
             bonuspiece = game.BonusPieceIndexes.IndexOf(i);
-            int bonuspiece1 = bonuspiece;
-            actions.Add(() => messageManager.DisplayEarnedBonusPiece(playerID, bonuspiece1 + 1000));
+            int earnedBonusPiece = bonuspiece;
+            actions.Add(() => messageManager.DisplayEarnedBonusPiece(playerID, earnedBonusPiece + 1000));
           }
         }
       }
@@ -314,11 +313,11 @@ namespace garvoVo.Logic.PXW.Controller
           player.Stats.BonusScore = 7;
         }
 
-        for (int row = 0; row < 9; row++)
+        for (int x = 0; x < BoardController.BOARDLENGTH; x++)
         {
-          for (int col = 0; col < 9; col++)
+          for (int y = 0; y < BoardController.BOARDLENGTH; y++)
           {
-            if (player.Board.Fields[row, col].PieceID != 0)
+            if (player.Board.Fields[x, y].PieceID != 0)
             {
               player.Stats.PatchScore += 2;
               playerScore += 2;
@@ -366,7 +365,7 @@ namespace garvoVo.Logic.PXW.Controller
     {
       // Any player id other than the surrendering one is taken as winner; with two players this is
       // the opponent.
-      PXWPlayer winner = game.Players.Values.FirstOrDefault(arg1 => arg1.Id != surrenderId);
+      PXWPlayer winner = game.Players.Values.FirstOrDefault(player => player.Id != surrenderId);
 
       game.WinnerID = winner.Id;
       game.MetaGameInfos.WinnerId = winner.Id;

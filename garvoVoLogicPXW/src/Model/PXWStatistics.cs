@@ -25,25 +25,23 @@ namespace garvoVo.Logic.PXW.Model
         {
             // Both arguments must be PXWStatistics, otherwise the cast throws
             // InvalidCastException.
-            var ges1 = (PXWStatistics) first;
-            var ges2 = (PXWStatistics) second;
+            var firstStats = (PXWStatistics) first;
+            var secondStats = (PXWStatistics) second;
 
             // Counts and scores are summed and HighestELOScore keeps the larger; CurrentELOScore
             // takes the second argument's highest score, so argument order matters.
-            var combined = new PXWStatistics
+            return new PXWStatistics
             {
-                BonusScore = ges1.BonusScore + ges2.BonusScore,
-                CurrentELOScore = ges2.HighestELOScore,
-                HighestELOScore = ges1.HighestELOScore > ges2.HighestELOScore ? ges1.HighestELOScore : ges2.HighestELOScore,
-                Holes = ges1.Holes + ges2.Holes,
-                HoleScore = ges1.HoleScore + ges2.HoleScore,
-                PatchScore = ges1.PatchScore + ges2.PatchScore,
-                LostMatches = ges1.LostMatches + ges2.LostMatches,
-                PlayedMatches = ges1.PlayedMatches + ges2.PlayedMatches,
-                WonMatches = ges1.WonMatches + ges2.WonMatches
+                BonusScore = firstStats.BonusScore + secondStats.BonusScore,
+                CurrentELOScore = secondStats.HighestELOScore,
+                HighestELOScore = firstStats.HighestELOScore > secondStats.HighestELOScore ? firstStats.HighestELOScore : secondStats.HighestELOScore,
+                Holes = firstStats.Holes + secondStats.Holes,
+                HoleScore = firstStats.HoleScore + secondStats.HoleScore,
+                PatchScore = firstStats.PatchScore + secondStats.PatchScore,
+                LostMatches = firstStats.LostMatches + secondStats.LostMatches,
+                PlayedMatches = firstStats.PlayedMatches + secondStats.PlayedMatches,
+                WonMatches = firstStats.WonMatches + secondStats.WonMatches
             };
-
-            return combined;
         }
         #endregion
     }
