@@ -1,6 +1,7 @@
 using System;
 using Assets.Scripts.AIBehaveRuntime;
 using Assets.Scripts.GameScreen;
+using garvoVo.Logic.PXW.Controller;
 using Promises;
 using UnityEngine;
 
@@ -15,7 +16,7 @@ public class PlayerBoardManager : MonoBehaviour
   private Transform piece7x7Place;
   [SerializeField]
   private Transform[] planePoints;
-  public GameObject[,] Coordinates = new GameObject[9,9];
+  public GameObject[,] Coordinates = new GameObject[BoardController.BOARDLENGTH,BoardController.BOARDLENGTH];
   public Plane GroundPlane;
   public zfTransformTweener TurnLeftButton;
   public zfTransformTweener TurnRightButton;
@@ -24,28 +25,28 @@ public class PlayerBoardManager : MonoBehaviour
 
   private void Start()
   {
-    for (var index1 = 0; index1 < 9; ++index1)
+    for (var x = 0; x < BoardController.BOARDLENGTH; ++x)
     {
-      for (var index2 = 0; index2 < 9; ++index2)
+      for (var y = 0; y < BoardController.BOARDLENGTH; ++y)
       {
         // Each cell gets a collider on the "Board" layer so raycasts can hit it, and a
         // BoardPieceCollider that carries its grid X and Y.
-        var gameObject = new GameObject(index1 + "x" + index2, new Type[2]
+        var cell = new GameObject(x + "x" + y, new Type[2]
         {
           typeof (BoxCollider),
           typeof(BoardPieceCollider)
         });
-        gameObject.layer = LayerMask.NameToLayer("Board");
-        gameObject.GetComponent<BoardPieceCollider>().X = index1;
-        gameObject.GetComponent<BoardPieceCollider>().Y = index2;
-        gameObject.GetComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 1f);
-        gameObject.transform.SetParent(this.transform, false);
+        cell.layer = LayerMask.NameToLayer("Board");
+        cell.GetComponent<BoardPieceCollider>().X = x;
+        cell.GetComponent<BoardPieceCollider>().Y = y;
+        cell.GetComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 1f);
+        cell.transform.SetParent(this.transform, false);
         // Cells sit one unit apart and are centred on the board: index 0 maps to -4 and index 8 to
         // +4, so cell (4,4) is at the local origin.
-        gameObject.transform.localPosition = new Vector3(-4f + index1, 0.06f, -4f + index2);
+        cell.transform.localPosition = new Vector3(-4f + x, 0.06f, -4f + y);
         // Coordinates is indexed [X, Y], with the same values stored on the cell's
         // BoardPieceCollider.
-        this.Coordinates[index1, index2] = gameObject;
+        this.Coordinates[x, y] = cell;
       }
     }
     // The board starts with every manipulation button hidden and unclickable.
@@ -62,8 +63,8 @@ public class PlayerBoardManager : MonoBehaviour
     var piece = zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.PuzzlePieces[PieceID];
     // The arc peak is the midpoint between the piece and the bonus place, raised by 2 units. For
     // example, a piece at (0,0,0) and a target at (4,0,0) give a peak at (2,2,0).
-    var vector3 = piece.transform.position + (this.bonusPiecePlace.position - piece.transform.position) / 2f;
-    vector3 = new Vector3(vector3.x, vector3.y + 2f, vector3.z);
+    var peak = piece.transform.position + (this.bonusPiecePlace.position - piece.transform.position) / 2f;
+    peak = new Vector3(peak.x, peak.y + 2f, peak.z);
     // With no target given, the marker moves to the piece's current parent; this is read before
     // the tween reparents the piece.
     if (timecounterTarget == null)
@@ -71,19 +72,19 @@ public class PlayerBoardManager : MonoBehaviour
     Action moveaction = () =>
     {
       if (moveTimeCounter)
-        zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.SetMarkerTo(timecounterTarget).Done((Action) (() => def.Resolve()));
+        zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.SetMarkerTo(timecounterTarget).Done(() => def.Resolve());
       else
         def.Resolve();
     };
     // The move runs in two halves of GUIMovementDuration: it eases out up to the peak, then eases
     // in down to the bonus place.
     if (movePiece)
-      Go.to((object) piece.transform, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration / 2f, new GoTweenConfig().position(vector3, false).rotation(Quaternion.identity, false).setEaseType(GoEaseType.SineOut).onComplete((Action<AbstractGoTween>)(tween => Go.to((object) piece.transform, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration / 2f, new GoTweenConfig().position(this.bonusPiecePlace.position, false).setEaseType(GoEaseType.SineIn).onComplete((Action<AbstractGoTween>) (goTween =>
+      Go.to(piece.transform, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration / 2f, new GoTweenConfig().position(peak, false).rotation(Quaternion.identity, false).setEaseType(GoEaseType.SineOut).onComplete(tween => Go.to(piece.transform, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration / 2f, new GoTweenConfig().position(this.bonusPiecePlace.position, false).setEaseType(GoEaseType.SineIn).onComplete(goTween =>
       {
         // The piece is reparented only after landing, so it follows the board from then on.
         piece.transform.SetParent(this.bonusPiecePlace);
         moveaction();
-      }))))));
+      }))));
     else
       moveaction();
     return def.Promise();
@@ -97,12 +98,12 @@ public class PlayerBoardManager : MonoBehaviour
     var def = new Deferred();
     var piece7x7 = zfMonoBehaviourSingleton<CenterTimelineManager>.Instance.Piece7X7;
     SoundManager.Instance.Play("7x7Score");
-    zfMonoBehaviourSingleton<CenterTimelineManager>.Instance.Piece7X7Space.GetComponent<zfTransformTweener>().StartTransition("In", () => Go.to((object) piece7x7.transform, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().position(this.piece7x7Place.position, false).rotation(Quaternion.identity, false).onComplete((Action<AbstractGoTween>)(tween =>
+    zfMonoBehaviourSingleton<CenterTimelineManager>.Instance.Piece7X7Space.GetComponent<zfTransformTweener>().StartTransition("In", () => Go.to(piece7x7.transform, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().position(this.piece7x7Place.position, false).rotation(Quaternion.identity, false).onComplete(tween =>
     {
       piece7x7.transform.SetParent(this.piece7x7Place);
       zfMonoBehaviourSingleton<CenterTimelineManager>.Instance.Piece7X7Space.GetComponent<zfTransformTweener>().StartTransition("Enter");
       def.Resolve();
-    }))));
+    })));
     return def.Promise();
   }
 

@@ -30,8 +30,7 @@ public class PlayerTokenDragHandler : MonoBehaviour, IBeginDragHandler, IEventSy
   {
     if (this.DragState == DragState.TriggerDist)
     {
-      float num = Math.Abs(Input.mousePosition.x - this.startMousePosition.x);
-      if (num >= zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragTriggerDist)
+      if (Math.Abs(Input.mousePosition.x - this.startMousePosition.x) >= zfMonoBehaviourSingleton<ParameterHolder>.Instance.DragTriggerDist)
       {
         // A horizontal movement past the threshold is ignored if horizontal dragging is not
         // allowed; the vertical check then waits for a later event.

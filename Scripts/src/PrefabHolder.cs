@@ -16,9 +16,9 @@ public class PrefabHolder : zfMonoBehaviourSingleton<PrefabHolder>
     base.Awake();
     // Prefab names must be integers, otherwise Convert.ToInt32 throws. A duplicate number keeps
     // the last prefab.
-    foreach (var gameObject in this.PuzzlePieces)
-      this.PuzzlePiecesDict[Convert.ToInt32(gameObject.name)] = gameObject;
-    foreach (var gameObject in this.HUDPuzzlePieces)
-      this.HUDPuzzlePiecesDict[Convert.ToInt32(gameObject.name.Remove(gameObject.name.IndexOf("_")))] = gameObject;
+    foreach (var prefab in this.PuzzlePieces)
+      this.PuzzlePiecesDict[Convert.ToInt32(prefab.name)] = prefab;
+    foreach (var prefab in this.HUDPuzzlePieces)
+      this.HUDPuzzlePiecesDict[Convert.ToInt32(prefab.name.Remove(prefab.name.IndexOf("_")))] = prefab;
   }
 }

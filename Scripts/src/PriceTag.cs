@@ -38,7 +38,7 @@ public class PriceTag : MonoBehaviour
   {
     // Following is stopped first so it does not fight the 0.2 s tween.
     this.follow3DObject.Follow = false;
-    Go.to((Transform) this.transform, 0.2f, new GoTweenConfig().position(newPosition.position, false));
+    Go.to(this.transform, 0.2f, new GoTweenConfig().position(newPosition.position, false));
     // The tag is reparented as soon as the tween starts, not when it ends.
     this.transform.parent = newPosition;
   }

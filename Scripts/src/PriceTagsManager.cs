@@ -8,8 +8,8 @@ public class PriceTagsManager : zfMonoBehaviourSingleton<PriceTagsManager>
     // The children are collected first because despawning reparents them, which would change the
     // transform while it is being enumerated.
     var list = new List<GameObject>();
-    foreach (Transform transform in this.transform)
-      list.Add(transform.gameObject);
+    foreach (Transform child in this.transform)
+      list.Add(child.gameObject);
     foreach (var pooledObject in list)
       TrashMan.despawn(pooledObject);
   }

@@ -167,9 +167,9 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
             }
         }
 
-        foreach (var puzzleCircle in this.PieceSpots)
+        foreach (var spot in this.PieceSpots)
         {
-            puzzleCircle.Clear();
+            spot.Clear();
         }
 
         // Fake side pieces live outside the circle and are despawned separately.
@@ -253,7 +253,7 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
                         lastspot.PriceTagParent);
                     lastspot.PriceTagParent.localPosition =
                         new UnityEngine.Vector3(
-                            (float)piece.GetComponent<PieceHandler>().PriceTagXPlace - 0.5f,
+                            piece.GetComponent<PieceHandler>().PriceTagXPlace - 0.5f,
                             0,
                             0);
                     pricetag.SetActive(true);
@@ -275,9 +275,9 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
     }
 
     /// <summary>Moves the time marker to a given target and resolves the promise.</summary>
-    /// <param name="origintransform">The origintransform.</param>
+    /// <param name="target">The transform the marker moves to.</param>
     /// <returns>A Promise.</returns>
-    public Promise SetMarkerTo(Transform origintransform)
+    public Promise SetMarkerTo(Transform target)
     {
         var def = new Deferred();
         // Same lift-then-move sequence as MoveToBack, without moving a piece.
@@ -295,10 +295,10 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
                 Go.to(
                     this.TimeMarkerObject.transform,
                     zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration / 3,
-                    new GoTweenConfig().position(origintransform.position, false).onComplete(
+                    new GoTweenConfig().position(target.position, false).onComplete(
                     goTween =>
                     {
-                        this.TimeMarkerObject.transform.SetParent(origintransform);
+                        this.TimeMarkerObject.transform.SetParent(target);
                         this.TimeMarkerObject.transform.SetAsFirstSibling();
                         def.Resolve();
                     }));
@@ -392,9 +392,7 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
             else if (this.PieceSpots[i].transform.childCount > 2 &&
                      (markerindex - i) >= -3 && (markerindex - i) < 0)
             {
-                var p = this.PieceSpots[i]
-                    .GetComponentInChildren<PieceHandler>();
-                int id = p.PieceIndex;
+                int id = this.PieceSpots[i].GetComponentInChildren<PieceHandler>().PieceIndex;
                 // A piece becomes draggable only if the current player has enough buttons and the
                 // controller accepts the placement. Its price tag is highlighted either way.
                 if (gameData.AllPieces[id].ButtonCost <=
@@ -449,9 +447,7 @@ public class PuzzleCircleManager : zfMonoBehaviourSingleton<PuzzleCircleManager>
                     this.PieceSpots[i].transform.GetChild(0).name !=
                     this.TimeMarkerObject.name)
                 {
-                    var p = this.PieceSpots[i]
-                    .GetComponentInChildren<PieceHandler>();
-                    int id = p.PieceIndex;
+                    int id = this.PieceSpots[i].GetComponentInChildren<PieceHandler>().PieceIndex;
                     if (gameData.AllPieces[id].ButtonCost <=
                         gameData.Players[gameData.CurrentPlayer].Buttons &&
                         PieceController.CanPlacePiece(

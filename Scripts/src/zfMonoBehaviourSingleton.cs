@@ -2,24 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the client's singletons: the one component of type T in the scene, set when it wakes.
-/// Instance, _ and instance are the same object.
 /// </summary>
 public class zfMonoBehaviourSingleton<T> : MonoBehaviour where T : zfMonoBehaviourSingleton<T>
 {
     /// <summary>The singleton; null until its component has woken.</summary>
     public static T Instance { get; private set; }
-
-    /// <summary>The same object as Instance.</summary>
-    public static T _
-    {
-        get { return Instance; }
-    }
-
-    /// <summary>The same object as Instance.</summary>
-    public static T instance
-    {
-        get { return Instance; }
-    }
 
     /// <summary>
     /// Registers this component as the singleton; subclasses that override it call base.Awake().

@@ -103,7 +103,7 @@ namespace Assets.Scripts.GameScreen
             // When Reloading is true, the advance button is never shown in DisplayPlayerTurn,
             // surrender only leaves to the main menu, and SaveLocalGame refuses to write.
             Reloading = reload;
-            zfMonoBehaviourSingleton<PriceTagsManager>._.Clear();
+            zfMonoBehaviourSingleton<PriceTagsManager>.Instance.Clear();
 
             InTutorial = tutorial;
             // The tutorial always restarts at step zero. AdvanceTutorial reads this value and
@@ -273,7 +273,7 @@ namespace Assets.Scripts.GameScreen
                             Bonus7x7Transforms[boardnumber].StartTransition("Enter");
                             Bonus7x7Transforms[(boardnumber + 1) % 2].StartTransition("Exit");
 
-                            zfMonoBehaviourSingleton<PuzzleCircleManager>.instance.ClearDragging();
+                            zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.ClearDragging();
                             zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.ClearEffects(false);
                             zfMonoBehaviourSingleton<OptionsManager>.Instance.SetSpeed(-1);
                             blockInterface = false;
@@ -523,7 +523,7 @@ namespace Assets.Scripts.GameScreen
                                 zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.ClearDragging();
                             }
 
-                            zfMonoBehaviourSingleton<PuzzleCircleManager>._.ShowPriceTags();
+                            zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.ShowPriceTags();
 
                             // These are the tutorial steps that wait for a new turn. Step 15
                             // continues only when the current player is local.
@@ -797,7 +797,7 @@ namespace Assets.Scripts.GameScreen
                 playernumber = 1;
             }
 
-            var piece = zfMonoBehaviourSingleton<PuzzleCircleManager>._.PuzzlePieces[pieceId];
+            var piece = zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.PuzzlePieces[pieceId];
             var originalParent = piece.transform.parent;
             // The piece is detached while keeping its world position, so the tween below moves it
             // in world space and its old parent cannot move it along.
@@ -806,7 +806,7 @@ namespace Assets.Scripts.GameScreen
             var afteraction = new Action(() =>
             {
                 piece.GetComponent<BoxCollider>().enabled = false;
-                zfMonoBehaviourSingleton<PuzzleCircleManager>._.ShowPriceTags();
+                zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.ShowPriceTags();
                 blockInterface = false;
                 def.Resolve();
             });
@@ -1044,7 +1044,7 @@ namespace Assets.Scripts.GameScreen
             }
             zfMonoBehaviourSingleton<CenterTimelineManager>.Instance.GetComponent<zfTransformTweener>().StartTransition("Enter", () =>
             {
-                zfMonoBehaviourSingleton<PuzzleCircleManager>._.ShowPriceTags();
+                zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.ShowPriceTags();
                 PlayerBoardManagers[playernumber].GetComponent<zfTransformTweener>().StartTransition("Enter");
                 PlayerBoardManagers[(playernumber + 1) % 2].GetComponent<zfTransformTweener>().StartTransition("Exit", () =>
                 {
@@ -1104,7 +1104,7 @@ namespace Assets.Scripts.GameScreen
             // canplace is passed to EnterManipulationButtons for the local player.
             var afteranim = new Action<bool>((canplace) =>
             {
-                zfMonoBehaviourSingleton<PuzzleCircleManager>._.PuzzlePieces[pieceIndex].transform.rotation = Quaternion.identity;
+                zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.PuzzlePieces[pieceIndex].transform.rotation = Quaternion.identity;
                 zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.HidePriceTags();
                 MonoBehaviourSingleton<SoundManager>.Instance.Play("ZoomIn");
                 PlayerBoardManagers[playernumber].GetComponent<zfTransformTweener>().StartTransition("In", () =>
@@ -1241,7 +1241,7 @@ namespace Assets.Scripts.GameScreen
             }
             PlayerBoardManagers[playernumber].GetComponent<zfTransformTweener>().StartTransition("Enter", () =>
             {
-                zfMonoBehaviourSingleton<PuzzleCircleManager>._.ShowPriceTags();
+                zfMonoBehaviourSingleton<PuzzleCircleManager>.Instance.ShowPriceTags();
             });
             // The exit callback is what starts the bonus animation, so the promise depends on this
             // tween finishing.
@@ -1283,7 +1283,7 @@ namespace Assets.Scripts.GameScreen
             UpdatePlayerHUD(game.Data.PlayerOneID, false, false);
             UpdatePlayerHUD(game.Data.PlayerTwoID, false, false);
 
-            zfMonoBehaviourSingleton<EndGameScreenManager>._.Init(winnerid, regularwin, surrender);
+            zfMonoBehaviourSingleton<EndGameScreenManager>.Instance.Init(winnerid, regularwin, surrender);
 
             def.Resolve();
             return def.Promise();
@@ -1456,12 +1456,12 @@ namespace Assets.Scripts.GameScreen
             {
                 return;
             }
-            var toUpload = JsonHelper.Serialize(gameToSave);
+            var json = JsonHelper.Serialize(gameToSave);
             const string directory = "/games";
 
             Directory.Create(directory);
 
-            File.WriteText(directory + "/" + gameToSave.Id + ".gam", toUpload);
+            File.WriteText(directory + "/" + gameToSave.Id + ".gam", json);
         }
 
         public void EndGame(bool toRunning)
@@ -1476,8 +1476,8 @@ namespace Assets.Scripts.GameScreen
 
             Blocker.SetActive(false);
 
-            zfMonoBehaviourSingleton<TutorialScreenManager>._.Hide();
-            zfMonoBehaviourSingleton<TutorialScreenManager>._.DisableAnims();
+            zfMonoBehaviourSingleton<TutorialScreenManager>.Instance.Hide();
+            zfMonoBehaviourSingleton<TutorialScreenManager>.Instance.DisableAnims();
             // The current game id is cleared after saving, because SaveLocalGame and
             // OnApplicationFocus rely on it being set.
             zfMonoBehaviourSingleton<GameHolder<PXWGame, PXWPlayer, PXWStatistics>>.Instance.CurrentGameGuid = Guid.Empty;
