@@ -77,7 +77,7 @@ namespace Example
         {
             private readonly PlaceholderScene scene;
             private readonly TextWriter screen;
-            private readonly string[] huds = new string[2];
+            private readonly string[] hudLines = new string[2];
             private readonly HashSet<GameObject> landed = new HashSet<GameObject>();
             private int marker = -1;
 
@@ -99,9 +99,9 @@ namespace Example
                     }
 
                     var line = string.Format("{0}: {1} buttons, income {2}, time {3}", hud.NameText.text, hud.ButtonsText.text, hud.IncomeText.text, hud.TimeText.text);
-                    if (hud.NameText.text.Length > 0 && line != this.huds[i])
+                    if (hud.NameText.text.Length > 0 && line != this.hudLines[i])
                     {
-                        this.huds[i] = line;
+                        this.hudLines[i] = line;
                         this.screen.WriteLine("  HUD " + line);
                     }
                 }

@@ -59,8 +59,8 @@ namespace Tests.Logic
             HashSet<(int, int)> holeCells = PieceControllerTests.Expected(Shapes.Cells(piece), orientation, flipped)
                 .Select(c => (c.Item1 + 4, c.Item2 + 4)).ToHashSet();
             GameBoard board = game.Players[ann].Board;
-            for (int x = 0; x < 9; x++)
-                for (int y = 0; y < 9; y++)
+            for (int x = 0; x < BoardController.BOARDLENGTH; x++)
+                for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     board.Fields[x, y].PieceID = holeCells.Contains((x, y)) ? 0 : 99;
             game.AllPieces[7] = piece;
             game.PieceToPlace = 7;
@@ -86,7 +86,7 @@ namespace Tests.Logic
             }
 
             Assert.True(game.MetaGameInfos.GameEnded);
-            Assert.All(game.Players.Values, p => Assert.Equal(53, p.TimeIndex));
+            Assert.All(game.Players.Values, p => Assert.Equal(game.EndTimeIndex, p.TimeIndex));
             Assert.StartsWith("End ", mm.Calls.Last());
         }
     }

@@ -287,8 +287,8 @@ namespace Tests.Logic
         public static HashSet<(int, int)> Taken(GameBoard board, int pieceId)
         {
             var taken = new HashSet<(int, int)>();
-            for (int x = 0; x < 9; x++)
-                for (int y = 0; y < 9; y++)
+            for (int x = 0; x < BoardController.BOARDLENGTH; x++)
+                for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     if (board.Fields[x, y].PieceID == pieceId)
                         taken.Add((x, y));
             return taken;

@@ -78,8 +78,8 @@ namespace Tests.Logic
             PXWGame game = GameLogicController.CreateNewGame(GameType.Local, "Ann", "Bob", Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), 5);
             PXWPlayer player = game.Players[game.PlayerOneID];
             HashSet<(int, int)> holeCells = Shapes.Set(hole);
-            for (int x = 0; x < 9; x++)
-                for (int y = 0; y < 9; y++)
+            for (int x = 0; x < BoardController.BOARDLENGTH; x++)
+                for (int y = 0; y < BoardController.BOARDLENGTH; y++)
                     player.Board.Fields[x, y].PieceID = holeCells.Contains((x, y)) ? 0 : 99;
             var piece = new Piece { ShapeCoordinates = Shapes.Of(shape) };
             PieceController.TurnClockwise(piece);
