@@ -71,6 +71,25 @@ namespace Tests.Logic
             Assert.Equal(holeCells, Shapes.Taken(board, 7));
         }
 
+        [Theory]
+        [InlineData(typeof(PXWTestAI))]
+        [InlineData(typeof(PXWEasyAI))]
+        [InlineData(typeof(PXWHardAI))]
+        public void EachLevelPlacesABonusPieceInATwoFieldGap(Type level)
+        {
+            // Either field scores below zero for the hard AI: three taken sides, and it encloses the other.
+            var ai = (IpxwAI)Activator.CreateInstance(level);
+            GameBoard board = game.Players[ann].Board;
+            for (int x = 0; x < BoardController.BOARDLENGTH; x++)
+                for (int y = 0; y < BoardController.BOARDLENGTH; y++)
+                    board.Fields[x, y].PieceID = x == 4 && (y == 4 || y == 5) ? 0 : 99;
+            game.PieceToPlace = 1000;
+
+            ai.DoPlacePiece(game, game.Players[ann], mm);
+            mm.Apply(game);
+            Assert.Single(Shapes.Taken(board, 1000));
+        }
+
         [Fact]
         public void TwoAIsPlayAGameToItsEnd()
         {

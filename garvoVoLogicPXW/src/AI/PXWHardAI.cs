@@ -115,7 +115,7 @@ namespace garvoVo.Logic.PXW.AI
             int orientation = 0;
             bool flipped = false;
             Coordinate coords = new Coordinate();
-            int maxFit = 0;
+            int maxFit = int.MinValue;
 
             //checking all orientations of the piece and the destinations where you can place it, and deciding which place is the best
 
@@ -135,8 +135,8 @@ namespace garvoVo.Logic.PXW.AI
                             if (CheckHoles(player, actualPiece, coordinate))
                                 tempFit -= 4;
 
-                            // Strict comparison keeps the earliest of equal spots; if no spot
-                            // scores above zero, the zero coordinate and orientation are sent.
+                            // Strict comparison keeps the earliest of equal spots; the best legal
+                            // spot is taken even when it scores zero or below.
                             if (tempFit > maxFit)
                             {
                                 maxFit = tempFit;
